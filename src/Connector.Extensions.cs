@@ -46,4 +46,13 @@ namespace WSSConnector {
         /// </summary>
         wssAllResponses = 12
     };
+
+    /// <summary>
+    /// How SetListItemPermissions treats an item's permissions; the ItemSecurityMethod setting is
+    /// clamped to this range.
+    /// </summary>
+    public enum eckSecMethodType {
+        m_NoUnique = 0,
+        m_UseGiven = 2
+    };
 }

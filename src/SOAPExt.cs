@@ -89,4 +89,31 @@ namespace WSSConnector
 
 		}
 	}
+
+	/// <summary>
+	/// Puts SOAPExt into the pipeline of the web method that carries it.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Method)]
+	public class SOAPExtAttribute : SoapExtensionAttribute
+	{
+		private string mstrName;
+		private int mPriority;
+
+		public override Type ExtensionType
+		{
+			get { return typeof(SOAPExt); }
+		}
+
+		public override int Priority
+		{
+			get { return mPriority; }
+			set { mPriority = value; }
+		}
+
+		public string Name
+		{
+			get { return mstrName; }
+			set { mstrName = value; }
+		}
+	}
 }

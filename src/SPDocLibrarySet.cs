@@ -225,7 +225,7 @@ namespace WSSConnector {
 					if (dataType != "Computed")	{
 						SPListField newField = new SPListField( currentColumn, displayName, dataType, allowNull, primaryKey, readOnlyField, multiLines );
 						if (dataType == "Note") {
-							newField.Classification= FieldClassification.NoteType;
+							newField.Classification= FieldClassification.RichTextType;
 						}
 						else if (dataType == "Attachments")	{
 							newField.Classification = FieldClassification.AttachmentType;

@@ -328,7 +328,7 @@ namespace WSSConnector
 					if ( dataType != "Computed" ) {
 						fieldGrp = new SPListField(colName, displayName, dataType, bFromBaseType, primaryKey, readOnly, bRichText);
 						if ( dataType == "Note" )
-							fieldGrp.Classification = FieldClassification.SpecialType;
+							fieldGrp.Classification = FieldClassification.RichTextType;
 						else if ( dataType == "Attachments" )
 							fieldGrp.Classification = FieldClassification.AttachmentType;
 						else

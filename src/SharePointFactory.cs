@@ -18,4 +18,16 @@ namespace WSSConnector
 		}
 
 	}
+
+	/// <summary>
+	/// Hands out the service factory for a site version; both versions share one factory, which
+	/// finds the site's version itself in SetWebReference.
+	/// </summary>
+	public class SPFactory
+	{
+		public static ISharePointFactory CreateSPFactory(SPSiteVersion version)
+		{
+			return new SharePointFactory();
+		}
+	}
 }

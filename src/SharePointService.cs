@@ -207,6 +207,9 @@ namespace WSSConnector
 		public short SetWebReference(string aSite)
 		{
 			short retVal = 0;
+			// "ReferenceSetName+host" names the site http://host; a plain URL is the site itself.
+			if (aSite.IndexOf("+") != -1 && aSite.IndexOf("://") == -1)
+				aSite = "http://" + aSite.Substring(aSite.IndexOf("+") + 1);
 			m_Site = aSite;
 			m_ListServiceURL = aSite + LIST_SERVICE;
 

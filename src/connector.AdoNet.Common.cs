@@ -188,6 +188,15 @@ namespace WSSConnector
             _fdFlags = WSSConnector.FieldClassification.DontCareType;
             _ValueSet = value_set;
         }
+        /// <summary>
+        /// The column name and the display name are both displayName.
+        /// </summary>
+        public SPListField( string internalName, string displayName, string dataType, bool bFromBaseType, bool primKey, bool readOnly, bool richText) :
+            this(internalName, displayName, displayName, dataType, false, bFromBaseType, primKey, readOnly, richText
+                    , false, false, false, WSSConnector.FieldClassification.DontCareType)
+        {
+        }
+
         public SPListField( string intname, string colName, string disName, string datatype, bool  value_set
                             , bool bFromBaseType, bool primKey, bool readOnly, bool richText, bool replicaKey, bool isCalc, bool isMapped, WSSConnector.FieldClassification fieldClassification)
         {
@@ -403,6 +412,109 @@ namespace WSSConnector
         }
 
         private Hashtable _vdRecord;
+    }
+
+    /// <summary>
+    /// The fields of a list in the order they were added, each under a key: SetItem(SPListField)
+    /// keys by InternalName, and SetItem(key, field) by the key it is given.
+    /// </summary>
+    public class ListFieldCollection : WSSConnector.IListFieldCollection
+    {
+        public void SetItem(SPListField ob)
+        {
+            SetItem(ob.InternalName, (object)ob);
+        }
+
+        /// <summary>
+        /// A field object is stored under Key; any other value becomes the Value of the field
+        /// whose display name is Key.
+        /// </summary>
+        public void SetItem(string Key, object ob)
+        {
+            if (ob is WSSConnector.ISPListField)
+            {
+                int index = _keys.IndexOf(Key);
+                if (index >= 0)
+                    _fields[index] = ob;
+                else
+                {
+                    _keys.Add(Key);
+                    _fields.Add(ob);
+                }
+                return;
+            }
+            WSSConnector.ISPListField fld = GetItem(Key);
+            if (fld != null)
+                fld.Value = ob;
+        }
+
+        public WSSConnector.ISPListField GetItem(string Key)
+        {
+            foreach (WSSConnector.ISPListField fld in _fields)
+                if (fld.DisplayName == Key)
+                    return fld;
+            return null;
+        }
+
+        public WSSConnector.ISPListField GetItem(int index)
+        {
+            return (WSSConnector.ISPListField)_fields[index];
+        }
+
+        public WSSConnector.ISPListField GetItemByInternalName(string Key)
+        {
+            int index = _keys.IndexOf(Key);
+            return (index >= 0) ? (WSSConnector.ISPListField)_fields[index] : null;
+        }
+
+        public string GetDisplayName(string internalName)
+        {
+            WSSConnector.ISPListField fld = GetItemByInternalName(internalName);
+            return (fld != null) ? fld.DisplayName : "";
+        }
+
+        public int GetItemCount()
+        {
+            return _fields.Count;
+        }
+
+        /// <summary>
+        /// Empties every value; the fields and their mapping flags stay.
+        /// </summary>
+        public void ClearValues()
+        {
+            foreach (WSSConnector.ISPListField fld in _fields)
+            {
+                fld.Value = null;
+                fld.ValueSet = false;
+            }
+        }
+
+        public void RemoveAll()
+        {
+            _keys.Clear();
+            _fields.Clear();
+            _index = -1;
+        }
+
+        public bool HasMoreItems()
+        {
+            return _index + 1 < _fields.Count;
+        }
+
+        public object FetchNextItem()
+        {
+            return HasMoreItems() ? _fields[++_index] : null;
+        }
+
+        public int GetCurrentItemIndex()
+        {
+            return _index;
+        }
+
+        private ArrayList _keys = new ArrayList();
+        private ArrayList _fields = new ArrayList();
+        private int _index = -1;
     }
 
     public class ListRecordTable

@@ -1,9 +1,30 @@
 using System;
 using System.CodeDom.Compiler;
 using System.ComponentModel;
+using System.Web.Services;
+using System.Web.Services.Description;
+using System.Web.Services.Protocols;
+using System.Xml;
 using System.Xml.Serialization;
 
 namespace WSSConnector.V3Webs {
+
+    [GeneratedCode("System.Web.Services", "2.0.50727.42")]
+    [System.Diagnostics.DebuggerStepThrough]
+    [System.ComponentModel.DesignerCategory("code")]
+    [WebServiceBinding(Name = "WebsSoap", Namespace = "http://schemas.microsoft.com/sharepoint/soap/")]
+    public partial class Webs : SoapHttpClientProtocol {
+        public Webs() {
+            this.Url = global::WSSConnector.Properties.Settings.Default.WSSConnector_V3Webs_Webs;
+        }
+
+        [SOAPExt(Name = "GetContentTypes", Priority = 1)]
+        [SoapDocumentMethod("http://schemas.microsoft.com/sharepoint/soap/GetContentTypes", RequestNamespace = "http://schemas.microsoft.com/sharepoint/soap/", ResponseNamespace = "http://schemas.microsoft.com/sharepoint/soap/", Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
+        public XmlNode GetContentTypes() {
+            object[] results = this.Invoke("GetContentTypes", new object[0]);
+            return ((XmlNode)(results[0]));
+        }
+    }
 
     [GeneratedCode("System.Web.Services", "2.0.50727.42")]
     public delegate void CreateContentTypeCompletedEventHandler(object sender, CreateContentTypeCompletedEventArgs e);
@@ -73,4 +94,84 @@ namespace WSSConnector.V3Webs {
 
     [GeneratedCode("System.Web.Services", "2.0.50727.42")]
     public delegate void WebUrlFromPageUrlCompletedEventHandler(object sender, WebUrlFromPageUrlCompletedEventArgs e);
+
+    [GeneratedCode("System.Web.Services", "2.0.50727.42")]
+    public partial class CreateContentTypeCompletedEventArgs : AsyncCompletedEventArgs {
+        internal CreateContentTypeCompletedEventArgs(Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { }
+    }
+
+    [GeneratedCode("System.Web.Services", "2.0.50727.42")]
+    public partial class DeleteContentTypeCompletedEventArgs : AsyncCompletedEventArgs {
+        internal DeleteContentTypeCompletedEventArgs(Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { }
+    }
+
+    [GeneratedCode("System.Web.Services", "2.0.50727.42")]
+    public partial class GetActivatedFeaturesCompletedEventArgs : AsyncCompletedEventArgs {
+        internal GetActivatedFeaturesCompletedEventArgs(Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { }
+    }
+
+    [GeneratedCode("System.Web.Services", "2.0.50727.42")]
+    public partial class GetAllSubWebCollectionCompletedEventArgs : AsyncCompletedEventArgs {
+        internal GetAllSubWebCollectionCompletedEventArgs(Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { }
+    }
+
+    [GeneratedCode("System.Web.Services", "2.0.50727.42")]
+    public partial class GetColumnsCompletedEventArgs : AsyncCompletedEventArgs {
+        internal GetColumnsCompletedEventArgs(Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { }
+    }
+
+    [GeneratedCode("System.Web.Services", "2.0.50727.42")]
+    public partial class GetContentTypeCompletedEventArgs : AsyncCompletedEventArgs {
+        internal GetContentTypeCompletedEventArgs(Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { }
+    }
+
+    [GeneratedCode("System.Web.Services", "2.0.50727.42")]
+    public partial class GetContentTypesCompletedEventArgs : AsyncCompletedEventArgs {
+        internal GetContentTypesCompletedEventArgs(Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { }
+    }
+
+    [GeneratedCode("System.Web.Services", "2.0.50727.42")]
+    public partial class GetCustomizedPageStatusCompletedEventArgs : AsyncCompletedEventArgs {
+        internal GetCustomizedPageStatusCompletedEventArgs(Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { }
+    }
+
+    [GeneratedCode("System.Web.Services", "2.0.50727.42")]
+    public partial class GetListTemplatesCompletedEventArgs : AsyncCompletedEventArgs {
+        internal GetListTemplatesCompletedEventArgs(Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { }
+    }
+
+    [GeneratedCode("System.Web.Services", "2.0.50727.42")]
+    public partial class GetWebCollectionCompletedEventArgs : AsyncCompletedEventArgs {
+        internal GetWebCollectionCompletedEventArgs(Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { }
+    }
+
+    [GeneratedCode("System.Web.Services", "2.0.50727.42")]
+    public partial class GetWebCompletedEventArgs : AsyncCompletedEventArgs {
+        internal GetWebCompletedEventArgs(Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { }
+    }
+
+    [GeneratedCode("System.Web.Services", "2.0.50727.42")]
+    public partial class RemoveContentTypeXmlDocumentCompletedEventArgs : AsyncCompletedEventArgs {
+        internal RemoveContentTypeXmlDocumentCompletedEventArgs(Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { }
+    }
+
+    [GeneratedCode("System.Web.Services", "2.0.50727.42")]
+    public partial class UpdateColumnsCompletedEventArgs : AsyncCompletedEventArgs {
+        internal UpdateColumnsCompletedEventArgs(Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { }
+    }
+
+    [GeneratedCode("System.Web.Services", "2.0.50727.42")]
+    public partial class UpdateContentTypeCompletedEventArgs : AsyncCompletedEventArgs {
+        internal UpdateContentTypeCompletedEventArgs(Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { }
+    }
+
+    [GeneratedCode("System.Web.Services", "2.0.50727.42")]
+    public partial class UpdateContentTypeXmlDocumentCompletedEventArgs : AsyncCompletedEventArgs {
+        internal UpdateContentTypeXmlDocumentCompletedEventArgs(Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { }
+    }
+
+    [GeneratedCode("System.Web.Services", "2.0.50727.42")]
+    public partial class WebUrlFromPageUrlCompletedEventArgs : AsyncCompletedEventArgs {
+        internal WebUrlFromPageUrlCompletedEventArgs(Exception exception, bool cancelled, object userState) : base(exception, cancelled, userState) { }
+    }
 }
