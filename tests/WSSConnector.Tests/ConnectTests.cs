@@ -1,5 +1,4 @@
 using System.Diagnostics;
-using System.IO;
 using Xunit;
 
 namespace WSSConnector.Tests
@@ -62,6 +61,31 @@ namespace WSSConnector.Tests
             Assert.NotNull(library.ListFieldCollectionIP.GetItem("Name"));
             Assert.Null(service.SetWSSObject("No Such List"));
             Assert.Contains("No Such List", service.GetErrorMessage());
+        }
+
+        [Fact]
+        public void ConsoleClientReachesTheSiteOnThisMachine()
+        {
+            SharePointSite.SiteServer local = new SharePointSite.SiteServer("http://127.0.0.1:80/");
+            local.Start();
+            try
+            {
+                ProcessStartInfo start = new ProcessStartInfo("mono", "\"" + typeof(SharePointService).Assembly.Location + "\"");
+                start.UseShellExecute = false;
+                start.RedirectStandardOutput = true;
+                using (Process client = Process.Start(start))
+                {
+                    string output = client.StandardOutput.ReadToEnd();
+                    client.WaitForExit();
+                    Assert.Equal(0, client.ExitCode);
+                    Assert.StartsWith("Created SharePoint Service", output);
+                    Assert.DoesNotContain("[Connector", output);
+                }
+            }
+            finally
+            {
+                local.Stop();
+            }
         }
 
         [Fact]
