@@ -140,7 +140,7 @@ namespace WSSConnector {
 							break;
 						}
 						else {
-							tmpNode = fieldsNode.NextSibling;
+							tmpNode = tmpNode.NextSibling;
 							if (tmpNode == null) {
 								System.Diagnostics.Debug.WriteLine("Node \"Fields\" not found");
 								break;
@@ -460,7 +460,7 @@ namespace WSSConnector {
 							}
 							m_CurrentIndex+=1;
 						};
-						if (tmpNode.NodeType==XmlNodeType.Whitespace && m_CurrentIndex >= m_Max) {
+						if (m_CurrentIndex >= m_Max) {
 							return null;
 						}
 					}
@@ -728,7 +728,7 @@ namespace WSSConnector {
 		/// </summary>
 		/// <param name="currID"></param>
 		public void SetCurrentItemID(string currID) {
-			if (currID==null && currID.Length == 0) return;
+			if (currID==null || currID.Length == 0) return;
 			m_CurrentItemID = currID;
 		}
 
@@ -1117,7 +1117,7 @@ namespace WSSConnector {
 				if (strVersionSuffix != null && strVersionSuffix.Length > 0) {
 					int versionPos = tmpFileName.IndexOf(strVersionSuffix);
 					if (versionPos != -1) {
-						tmpFileName = tmpFileName.Substring(0, versionPos);
+						tmpFileName = tmpFileName.Remove(versionPos, strVersionSuffix.Length);
 					}
 				}
 				returnValue = this.UploadDocumentToDocLib(
@@ -2123,26 +2123,8 @@ namespace WSSConnector {
 				Query.InnerXml = "<Where><Eq><FieldRef Name=\"FileRef\" /><Value Type=\"String\">" + System.Security.SecurityElement.Escape(m_CurrentFileName) + "</Value></Eq></Where>";
 				ViewFields.InnerXml = "";
 
-				string folderName = m_strFolderPath;
-				if (folderName.Length > 0) {
-					if (folderName.IndexOf("/") == 0) { //remove the leading '/'
-						folderName = folderName.Substring(1);
-					}
-					folderName = folderName.Replace("/", "\\");
-					if (m_wssObject.subFolder != null) {
-						QueryOptions.InnerXml = FOLDER_TEMPLATE.Replace("<<subFoldername>>",m_wssObject.parentFolder+ "\\" + 
-							 m_wssObject.subFolder + "\\" + folderName);
-					}
-					else {
-						QueryOptions.InnerXml = FOLDER_TEMPLATE.Replace("<<subFoldername>>",m_wssObject.parentFolder+ "\\" +  folderName);
-					}
-				}
-				else if (m_wssObject.subFolder != null) {
-					QueryOptions.InnerXml = FOLDER_TEMPLATE.Replace("<<subFoldername>>",m_wssObject.parentFolder+ "\\" +  m_wssObject.subFolder);
-				}
-				else {
-					QueryOptions.InnerXml = "";
-				}
+				// the folder the document went to, category folders included
+				QueryOptions.InnerXml = FOLDER_TEMPLATE.Replace("<<subFoldername>>", m_CurrentFileName.Substring(0, m_CurrentFileName.LastIndexOf('/')).Replace("/", "\\"));
 
 				XmlNode outputNode = ecKGetListItems(m_CurrentListID, viewName, Query, ViewFields, aviewFields, QueryOptions, rowLimit);
 
@@ -2505,26 +2487,8 @@ namespace WSSConnector {
 			Query.InnerXml = currDoc;
 			ViewFields.InnerXml = "";
 			
-			string folderName = m_strFolderPath;
-			if (folderName.Length > 0) {
-				if (folderName.IndexOf("/") == 0) { //remove the leading '/'
-					folderName = folderName.Substring(1);
-				}
-				folderName = folderName.Replace("/", "\\");
-				if (m_wssObject.subFolder != null) {
-					QueryOptions.InnerXml = FOLDER_TEMPLATE.Replace("<<subFoldername>>",m_wssObject.parentFolder+ "\\" + 
-						m_wssObject.subFolder + "\\" + folderName);
-				}
-				else {
-					QueryOptions.InnerXml = FOLDER_TEMPLATE.Replace("<<subFoldername>>",m_wssObject.parentFolder+ "\\" +  folderName);
-				}
-			}
-			else if (m_wssObject.subFolder != null) {
-				QueryOptions.InnerXml = FOLDER_TEMPLATE.Replace("<<subFoldername>>",m_wssObject.parentFolder+ "\\" +  m_wssObject.subFolder);
-			}
-			else {
-				QueryOptions.InnerXml = "";
-			}
+			// the folder the document went to, category folders included
+			QueryOptions.InnerXml = FOLDER_TEMPLATE.Replace("<<subFoldername>>", m_CurrentFileName.Substring(0, m_CurrentFileName.LastIndexOf('/')).Replace("/", "\\"));
 			aviewFields = "";
 			rowLimit = "100000";
 			XmlNode tmpNode = ecKGetListItems(m_CurrentListID, aviewFields, Query, ViewFields, rowLimit, QueryOptions, "");
@@ -3312,7 +3276,7 @@ namespace WSSConnector {
 									Doc = subNode.CloneNode(true);
 									IsFirst = false;
 								} else {
-									Doc.AppendChild(subNode);
+									Doc.AppendChild(subNode.CloneNode(true));
 								}
 							}
 						}
@@ -3549,8 +3513,8 @@ namespace WSSConnector {
 					if (m_SiteVersion == SPSiteVersion.V3) {
 						ecKWSSPlugin.eckWSSPlugin V3DocUploadSrvc = new ecKWSSPlugin.eckWSSPlugin();
 						V3DocUploadSrvc.Credentials = m_UserCredential;
-						V3DocUploadSrvc.GetSiteAndListNames(m_Site, m_wssObject.listName);
 						V3DocUploadSrvc.Url = m_Site + ECK_V3DOC_SERVICE;
+						V3DocUploadSrvc.GetSiteAndListNames(m_Site, m_wssObject.listName);
 					V3DocUploadSrvc.UpdateSystemAttributes(m_Site, m_CurrentListID, m_CurrentItemID, 
 						DateTime.Parse(readOnlyFlds["Modified"].ToString()), readOnlyFlds[ECK_DOCLIB_EDITOR].ToString());
 					} else {

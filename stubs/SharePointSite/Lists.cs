@@ -328,6 +328,7 @@ namespace SharePointSite
                     value = id + ";#" + t.Get(field.GetAttribute("ShowField"));
                 }
                 item[v.Key] = value;
+                if (v.Key == "WikiField") KeepWikiValue(item, value);
                 if (v.Key == "Created") item["Created_x0020_Date"] = value;
                 if (v.Key == "Modified") item["Last_x0020_Modified"] = value;
             }
