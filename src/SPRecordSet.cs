@@ -3470,6 +3470,7 @@ namespace WSSConnector
 				if ( nDot != -1 )
 				{
 					strExt = strFileName.Substring( nDot );
+					strFileName = strFileName.Substring( 0, nDot );
 					if ( strExt.ToUpper() == ".JPG" || strExt.ToUpper() == ".GIF" || strExt.ToUpper() == ".BMP" ) {
 						bImage = true;
 					}
@@ -3481,7 +3482,7 @@ namespace WSSConnector
 				if ( strFileType == "RTF" )
 				{
 					strLink += "\\par ";
-					strLink += GetAttachmentLink( "/", strListName, strItemID, fileprefix, strFileName, filesuffix );
+					strLink += GetAttachmentLink( "/", strListName, strItemID, fileprefix, strFileName, filesuffix + strExt );
 				}
 
 				if ( strFileType == "HTML" )
@@ -3490,14 +3491,14 @@ namespace WSSConnector
 					if ( bImage )
 					{
 						strLink += "<IMG SRC =\"";
-						strLink += GetAttachmentLink( "/Lists/", strListName, strItemID, fileprefix, strFileName, filesuffix );
+						strLink += GetAttachmentLink( "/Lists/", strListName, strItemID, fileprefix, strFileName, filesuffix + strExt );
 						strLink += "\">";
 					}
 					else
 					{
 						strLink += "<A href =\"";
-						strLink += GetAttachmentLink( "/Lists/", strListName, strItemID, fileprefix, strFileName, filesuffix );
-						strLink += "\">" + strFileName;
+						strLink += GetAttachmentLink( "/Lists/", strListName, strItemID, fileprefix, strFileName, filesuffix + strExt );
+						strLink += "\">" + strFileName + strExt;
 						strLink += "</A>";
 					}
 					strLink += "</br>";
@@ -3531,6 +3532,8 @@ namespace WSSConnector
 			{
 				strFileName = strText.Substring( StartPos + TAG_START_ECKATTACH_LINK.Length, nEndPos - ( StartPos + TAG_START_ECKATTACH_LINK.Length ) );
 				strFileName = GetSPValidFileName( strFileName );
+				string strExt = ( strFileName.LastIndexOf( "." ) != -1 ) ? strFileName.Substring( strFileName.LastIndexOf( "." ) ) : "";
+				strFileName = strFileName.Substring( 0, strFileName.Length - strExt.Length );
 
 				fileprefix = fileprefix.Replace( ".", "_" );
 				strTag = strText.Substring( StartPos, nEndPos + TAG_END_ECKATTACH_LINK.Length - StartPos );
@@ -3539,10 +3542,10 @@ namespace WSSConnector
 				{
 					strLink += "\\par ";
 					strLink += m_strDoclibURL;
-					if ( m_FolderPath != "" ) {
+					if ( !string.IsNullOrEmpty( m_FolderPath ) ) {
 						strLink += m_FolderPath + "/";
 					}
-					strLink += fileprefix + strFileName + filesuffix;
+					strLink += fileprefix + strFileName + filesuffix + strExt;
 				}
 
 				if ( strFileType == "HTML" )
@@ -3550,11 +3553,11 @@ namespace WSSConnector
 					strLink += "<br>";
 					strLink += "<A href =\"";
 					strLink += m_strDoclibURL;
-					if ( m_FolderPath != "" ) {
+					if ( !string.IsNullOrEmpty( m_FolderPath ) ) {
 						strLink += m_FolderPath + "/";
 					}
-					strLink += fileprefix + strFileName + filesuffix;
-					strLink += "\">" + strFileName;
+					strLink += fileprefix + strFileName + filesuffix + strExt;
+					strLink += "\">" + strFileName + strExt;
 					strLink += "</A>";
 					strLink += "</br>";
 				}
@@ -3642,7 +3645,7 @@ namespace WSSConnector
 					int nCount = itemNode.ChildNodes.Count;
 					for ( int i = 0; i < nCount; i++ )
 					{
-						strPage = "DispForm.aspx?ID=" + itemNode.Attributes["ows_ID"].Value;
+						strPage = "DispForm.aspx?ID=" + itemNode.ChildNodes[i].Attributes["ows_ID"].Value;
 						strLink += "<br>";
 						strLink += "<A href =\"";
 						strLink += GetDocLinkUrl( strListPath, strPage );
@@ -3722,7 +3725,7 @@ namespace WSSConnector
 								}
 								else
 								{
-									retNode.AppendChild( rowNode );
+									retNode.AppendChild( rowNode.CloneNode( true ) );
 								}
 							}
 						}
