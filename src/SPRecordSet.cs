@@ -321,7 +321,7 @@ namespace WSSConnector
 						fieldGrp = new SPListField(colName, FIELD_FOLDERPATH, dataType, bFromBaseType, primaryKey, readOnly, bRichText);
 						fieldGrp.Classification = FieldClassification.SystemAttributeType;
 						m_ListFieldCollection.SetItem(fieldGrp );
-						break;
+						continue;
 					}
 
 					// skip 'Computed'
@@ -369,7 +369,7 @@ namespace WSSConnector
 				if ( (m_SiteVersion == SPSiteVersion.V3) && (m_wssObject.wssType == WSSBaseType.Tasks) ) 
 				{
 					// load internal folder-path
-					fieldGrp = new SPListField(colName, FIELD_FOLDERPATH, dataType, bFromBaseType, primaryKey, readOnly, bRichText);
+					fieldGrp = new SPListField("FileDirRef", FIELD_FOLDERPATH, dataType, bFromBaseType, primaryKey, readOnly, bRichText);
 					fieldGrp.Classification = FieldClassification.SystemAttributeType;
 					m_ListFieldCollection.SetItem(fieldGrp );						
 				}
@@ -826,10 +826,9 @@ namespace WSSConnector
 										strValueTempCloned = strValueTemp.Substring( nPosition + 1 );
 										string strPrefix = "Lists/"+m_wssObject.name;
 										nPosition = strValueTempCloned.IndexOf( strPrefix );
-										nPosition += strPrefix.Length;
 										if( nPosition >= 0 ) 
 										{
-											strValueTempCloned = strValueTempCloned.Remove( 0, nPosition );
+											strValueTempCloned = strValueTempCloned.Remove( 0, nPosition + strPrefix.Length );
 										}
 										listCollection.SetItem(strDisplayName , (Object)strValueTempCloned);
 									
@@ -928,7 +927,7 @@ namespace WSSConnector
 								
 								} while ( m_CurrentIndex < m_Max );
 
-								if ( rowItemNode.NodeType == XmlNodeType.Whitespace && m_CurrentIndex >= m_Max ) 
+								if ( m_CurrentIndex >= m_Max ) 
 								{
 									return null ;
 								}
@@ -1027,10 +1026,9 @@ namespace WSSConnector
 
 											string strPrefix = "Lists/"+m_wssObject.name;
 											nPosition = strValueTemp.IndexOf( strPrefix );
-											nPosition += strPrefix.Length ;
 											if( nPosition >= 0 ) 
 											{
-												strValueTemp = strValueTemp.Remove( 0, nPosition );
+												strValueTemp = strValueTemp.Remove( 0, nPosition + strPrefix.Length );
 											}
 
 											listCollection.SetItem( strDisplayName, (Object)strValueTemp );
@@ -3393,7 +3391,7 @@ namespace WSSConnector
 								}
 								else if ( listField.IsCalculated || listField.DataType == "Number" )
 								{
-									string strValue = "";
+									string strValue = listField.DataType == "Number" ? rowItemNode.Attributes[i].Value : "";
 									int nPos = rowItemNode.Attributes[i].Value.IndexOf( ";#" );
 									if ( nPos > 0 ) {
 										strValue = rowItemNode.Attributes[i].Value.Substring( nPos + 2 );
