@@ -824,12 +824,11 @@ namespace WSSConnector
 										// remove doc-directory
 										int nPosition = strValueTemp.IndexOf("#");
 										strValueTempCloned = strValueTemp.Substring( nPosition + 1 );
-										string strPrefix = "Lists/"+m_wssObject.name;
+										string strPrefix = "Lists/"+m_wssObject.internalName;
 										nPosition = strValueTempCloned.IndexOf( strPrefix );
-										nPosition += strPrefix.Length;
 										if( nPosition >= 0 ) 
 										{
-											strValueTempCloned = strValueTempCloned.Remove( 0, nPosition );
+											strValueTempCloned = strValueTempCloned.Remove( 0, nPosition + strPrefix.Length );
 										}
 										listCollection.SetItem(strDisplayName , (Object)strValueTempCloned);
 									
