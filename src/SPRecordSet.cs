@@ -824,7 +824,7 @@ namespace WSSConnector
 										// remove doc-directory
 										int nPosition = strValueTemp.IndexOf("#");
 										strValueTempCloned = strValueTemp.Substring( nPosition + 1 );
-										string strPrefix = "Lists/"+m_wssObject.name;
+										string strPrefix = "Lists/"+m_wssObject.internalName;
 										nPosition = strValueTempCloned.IndexOf( strPrefix );
 										if( nPosition >= 0 ) 
 										{
