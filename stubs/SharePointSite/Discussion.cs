@@ -143,18 +143,5 @@ namespace SharePointSite
         {
             return Arg(op, "option") == "1" ? QueryThread(op, 4, 8) : QueryThread(op, 4);
         }
-
-        [Op("Lists", "GetAttachmentCollection")]
-        string GetAttachmentCollection(XmlElement op)
-        {
-            SPList l = Site.List(Arg(op, "listName"));
-            int id;
-            Item item = int.TryParse(Arg(op, "listItemID"), out id) ? l.Find(id) : null;
-            if (item == null) throw new SoapFault("Item does not exist.", "Item does not exist. It may have been deleted by another user. 0x81020016");
-            StringBuilder sb = new StringBuilder("<Attachments xmlns=\"" + SoapNs + "\">");
-            foreach (string name in item.Attachments.Keys)
-                sb.Append("<Attachment>" + Esc(Url + "/" + l.RootUrl + "/Attachments/" + id + "/" + name) + "</Attachment>");
-            return sb.Append("</Attachments>").ToString();
-        }
     }
 }
