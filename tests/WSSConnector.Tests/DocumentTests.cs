@@ -204,5 +204,21 @@ namespace WSSConnector.Tests
             Assert.Equal(3, Regex.Matches(page, "<A href").Count);
             Assert.Contains("/Linked Docs/l3_master.txt\">Doc", page);
         }
+
+        [Fact]
+        public void UploadSendsTheItemPermissionsThatAFetchReadsBack()
+        {
+            IEnumerator lib = Library();
+            ISPListField perm = lib.ListFieldCollectionIP.GetItem("PERM__Read");
+            perm.IsMapped = true;
+            perm.Value = "SITE\\bob";
+            Assert.Equal(0, lib.Insert());
+            Assert.Equal(0, lib.Upload(TempFile("secret"), "perm.txt", false, "", false));
+
+            IEnumerator reader = Library();
+            reader.ListFieldCollectionIP.GetItem("PERM__Read").IsMapped = true;
+            Assert.True(Fetch(reader, "perm.txt"));
+            Assert.Equal("SITE\\bob", Value(reader, "PERM__Read"));
+        }
     }
 }
