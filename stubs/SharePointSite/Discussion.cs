@@ -1,12 +1,10 @@
 // Stand-in for a SharePoint (WSS 3.0) site: the plug-in service's discussion-board operations (main topics,
-// responses, responses to responses) on the list that GetSiteAndListNames chose, and the Lists service's
-// attachment collection that an update reads.
+// responses, responses to responses) on the list that GetSiteAndListNames chose.
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using System.Text;
 using System.Xml;
 
 namespace SharePointSite
