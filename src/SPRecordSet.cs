@@ -1024,7 +1024,7 @@ namespace WSSConnector
 											int nPosition = rowItemNode.Attributes[ strColumnName ].Value.IndexOf("#");
 											strValueTemp = rowItemNode.Attributes[ strColumnName ].Value.Substring( nPosition + 1 );
 
-											string strPrefix = "Lists/"+m_wssObject.name;
+											string strPrefix = "Lists/"+m_wssObject.internalName;
 											nPosition = strValueTemp.IndexOf( strPrefix );
 											if( nPosition >= 0 ) 
 											{
@@ -3332,7 +3332,7 @@ namespace WSSConnector
 				XmlElement queryOption = doc.CreateElement( "QueryOptions" );
 				queryTag.InnerXml = strWhere;
 				viewFieldTag.InnerXml = "";
-				queryOption.InnerXml = "";
+				queryOption.InnerXml = "<ViewAttributes Scope=\"Recursive\"/>";
 
 				string viewName = "";
 				string rowLimit = "100000";
@@ -3383,7 +3383,7 @@ namespace WSSConnector
 									continue;
 
 								ISPListField listField = listCollection.GetItem( strDisplayName );
-								if ( listField.DataType == "Lookup" )
+								if ( listField.DataType == "Lookup" && !listField.FromBaseType && !listField.ReadOnly )
 								{
 									int nPos = rowItemNode.Attributes[i].Value.IndexOf( ";" );
 									string strValue = GetLookupValue( strDisplayName, rowItemNode.Attributes[i].Value.Substring( 0, nPos ) );

@@ -158,24 +158,10 @@ namespace WSSConnector.ecKWSSPlugin {
             return ((string[])(results[0]));
         }
 
-        [SOAPExt(Name = "ListItemInsert", Priority = 1)]
-        [SoapDocumentMethod("http://tempuri.org/ListItemInsert", RequestNamespace = "http://tempuri.org/", ResponseNamespace = "http://tempuri.org/", Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
-        public string ListItemInsert(string siteUrl, string listName, string fieldsXml) {
-            object[] results = this.Invoke("ListItemInsert", new object[] { siteUrl, listName, fieldsXml });
-            return ((string)(results[0]));
-        }
-
         [SOAPExt(Name = "UpdateSystemAttributes", Priority = 1)]
         [SoapDocumentMethod("http://tempuri.org/UpdateSystemAttributes", RequestNamespace = "http://tempuri.org/", ResponseNamespace = "http://tempuri.org/", Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
         public string UpdateSystemAttributes(string siteUrl, string listId, string itemId, DateTime modified, string editorName) {
             object[] results = this.Invoke("UpdateSystemAttributes", new object[] { siteUrl, listId, itemId, modified, editorName });
-            return ((string)(results[0]));
-        }
-
-        [SOAPExt(Name = "WSSUpload", Priority = 1)]
-        [SoapDocumentMethod("http://tempuri.org/WSSUpload", RequestNamespace = "http://tempuri.org/", ResponseNamespace = "http://tempuri.org/", Use = SoapBindingUse.Literal, ParameterStyle = SoapParameterStyle.Wrapped)]
-        public string WSSUpload(string sourceFileName, string sourceString, string destSiteName, string destFolderName, string destFileName, string authorName, string editorName, DateTime dtCreated, DateTime dtModified, string xmlParameter) {
-            object[] results = this.Invoke("WSSUpload", new object[] { sourceFileName, sourceString, destSiteName, destFolderName, destFileName, authorName, editorName, dtCreated, dtModified, xmlParameter });
             return ((string)(results[0]));
         }
     }

@@ -34,7 +34,7 @@ namespace WSSConnector.Tests
             Assert.Equal(0, rs.Insert());
         }
 
-        /// <summary>Adds an item at the list root and gives its ID as QueryTSItem reads it back.</summary>
+        /// <summary>Adds an item and gives its ID as QueryTSItem reads it back.</summary>
         static string Insert(IEnumerator rs, params string[] values)
         {
             Add(rs, values);
@@ -124,11 +124,19 @@ namespace WSSConnector.Tests
 
             IEnumerator ct = site.Connect().SetWSSObject("Categories#Item");
             Insert(ct, "Title", t + "3");
-            Assert.Equal(new[] { t + "3|Lists/Categories" }, Fetch(ct, Where("Eq", "Title", "Text", t + "3"), "Title", "FOLDERPATH"));
+            Assert.Equal(new[] { t + "3|" }, Fetch(ct, Where("Eq", "Title", "Text", t + "3"), "Title", "FOLDERPATH"));
+
+            site.Server.Site.AddList("Color Items", 100);
+            IEnumerator named = site.Connect().SetWSSObject("Color Items");
+            Insert(named, "Title", t + "4");
+            Insert(named, "Title", t + "5", "FOLDERPATH", "P");
+            named = site.Connect().SetWSSObject("Color Items");
+            named.SetRecursiveFlag(true);
+            Assert.Equal(new[] { t + "4|", t + "5|/P" }, Fetch(named, Where("BeginsWith", "Title", "Text", t), "Title", "FOLDERPATH"));
         }
 
         [Fact]
-        public void QueryTSItem_KeepsPlainNumbers()
+        public void QueryTSItem_KeepsPlainNumbersAndBaseLookups()
         {
             IEnumerator rs = site.Connect().SetWSSObject("Tasks");
             string t = Tag();
@@ -138,6 +146,8 @@ namespace WSSConnector.Tests
             Assert.Equal(0, rs.Insert());
             rs.QueryTSItem();
             Assert.Equal("0.25", rs.ListFieldCollectionIP.GetItem("% Complete").Value);
+            Assert.Equal("", rs.GetErrorMessage());
+            Assert.StartsWith(rs.ListFieldCollectionIP.GetItem("ID").Value + ";#Lists/Tasks/", (string)rs.ListFieldCollectionIP.GetItem("URL Path").Value);
             Assert.Equal(new[] { "0.5", "0.25" }, Fetch(rs, Where("BeginsWith", "Title", "Text", t), "% Complete"));
         }
 
@@ -190,7 +200,7 @@ namespace WSSConnector.Tests
             string t = Tag();
             Assert.NotNull(rs.ListFieldCollectionIP.GetItem("File Name"));
             Insert(rs, "Title", t + "0");
-            Add(rs, "Title", t + "1", "FOLDERPATH", t, "*Subfolder Level 1", "S");
+            Insert(rs, "Title", t + "1", "FOLDERPATH", t, "*Subfolder Level 1", "S");
             Add(rs, "Title", t + "2", "FOLDERPATH", t, "*Subfolder Level 1", "S");
             rs = svc.SetWSSObject("Tasks");
             Assert.Equal(new[] { t + "0" }, Fetch(rs, Where("BeginsWith", "Title", "Text", t), "Title"));
@@ -198,7 +208,7 @@ namespace WSSConnector.Tests
             Assert.Equal(new[] { t + "0|", t + "1|/" + t + "/S", t + "2|/" + t + "/S" }, Fetch(rs, Where("BeginsWith", "Title", "Text", t), "Title", "FOLDERPATH"));
 
             IEnumerator folder = svc.SetWSSObject("Tasks/" + t + "/S");
-            Add(folder, "Title", t + "3");
+            Insert(folder, "Title", t + "3");
             Assert.Equal(new[] { t + "1", t + "2", t + "3" }, Fetch(folder, "", "Title"));
         }
 
