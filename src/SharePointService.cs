@@ -304,6 +304,8 @@ namespace WSSConnector
 
 				foreach (XmlNode ndList in ndResults)
 				{
+					if (ndList.NodeType == XmlNodeType.Whitespace)
+						continue;
 					WSSObject wssListObject = new WSSObject();
 
 					wssListObject.name = ndList.Attributes["Title"].Value;
@@ -610,7 +612,7 @@ namespace WSSConnector
 		/// <summary>
 		/// This method provides a means to check if a List name that needs to be created is a full path that has
 		/// SharePoint complex folder structures. If yes, it'll create the new list inside those folders and return
-		/// the name as just the new list name.
+		/// the name of its new entry.
 		/// If not, it'll just return the original name.
 		/// </summary>
 		/// <param name="aListName"></param>
@@ -671,12 +673,12 @@ namespace WSSConnector
 				{
 					WSSObject newWSSObject = new WSSObject();
 
-					newWSSObject.name = aListName;
+					newWSSObject.name = isContentType ? aListName + this.LIST_CONTENT_TYPE_DELIMITER + strListContentType : aListName;
 					newWSSObject.parentFolder = (aWSSObject as WSSObject).parentFolder;
 					// i still holds the delimiter position where the base list matched, so
 					// subFolder is everything after the base list name. For "Docs/A/B" with base
-					// "Docs", subFolder is "A/B".
-					newWSSObject.subFolder = aListName.Substring(i + 1);
+					// "Docs", subFolder is "A/B"; a name with no folder part has none.
+					newWSSObject.subFolder = strCompleteListName == aListName ? "" : aListName.Substring(i + 1);
 					newWSSObject.wssType = aWSSObject.wssType;
 					newWSSObject.guid = aWSSObject.guid;
 
@@ -697,6 +699,7 @@ namespace WSSConnector
 					{
 						newWSSObject.listName = strCompleteListName;
 					}
+					aListName = newWSSObject.name;
 
 					// The new object is registered before any folder is created, so it stays in
 					// the collection even if a later folder call returns false.
@@ -713,6 +716,9 @@ namespace WSSConnector
 					kauaiDws.Dws objDWS = new kauaiDws.Dws();
 					objDWS.Url = this.m_Site + DWS_SERVICE;
 					objDWS.Credentials = this.m_UserCredential;
+
+					if (fldCompleteName.Length == 0)	// No folder part, so no folder to create
+						return true;
 
 					// Each pass peels one folder off the front of fldCompleteName and creates it
 					// under the folders already made. subFldName collects the path, such as "/A"
@@ -855,6 +861,7 @@ namespace WSSConnector
 			if (this.ProcessForFolders(ref listName))	// Create a sub folder using DWS
 				return this.SetWSSObject(listName);		// CreateList within a Folder should not
 														// invoke the Listservice.AddList
+			listOrgName = listName;	// without its content type
 
 			int templateType = 100;	// By default Template Type is Base List
 			// Any listType other than the three names shown creates a custom list with template
@@ -1032,8 +1039,8 @@ namespace WSSConnector
 				XmlAttribute xmlAttShowAttachments = (XmlAttribute)xmlDoc.CreateNode(XmlNodeType.Attribute, "Attachment", "");
 				XmlAttribute xmlAttNoCrawl = (XmlAttribute)xmlDoc.CreateNode(XmlNodeType.Attribute, "Ordered", "");
 
-				xmlAttTitle.Value = listName;
-				xmlAttDesc.Value = listName;
+				xmlAttTitle.Value = GetWSSObject(listName).listName;	// the list's own title, not a content type or folder entry
+				xmlAttDesc.Value = xmlAttTitle.Value;
 				xmlAttShowAttachments.Value = "TRUE";
 				xmlAttNoCrawl.Value = "TRUE";
 

@@ -91,10 +91,9 @@ namespace WSSConnector
 				XmlNode node = ug.GetRoleCollectionFromWeb();
 
 				// collect the results
-				groupList = new string[node.FirstChild.ChildNodes.Count];
-				// The array is sized from the first child's child count, yet the loop walks every
-				// non-whitespace child of the root and writes each element that has attributes, so
-				// its length assumes a single populated child.
+				// The array holds one entry for each element under each child of the root,
+				// which is what the loop below writes.
+				groupList = new string[node.SelectNodes("*/*").Count];
 				foreach (XmlNode n in node)
 				{
                     if (n.NodeType != XmlNodeType.Whitespace)
@@ -152,7 +151,7 @@ namespace WSSConnector
 				XmlNode node = ug.GetGroupCollectionFromSite();
 
 				// collect the results
-				groupList = new string[node.FirstChild.ChildNodes.Count];
+				groupList = new string[node.SelectNodes("*/*").Count];
 				foreach (XmlNode n in node)
 				{
                     if (n.NodeType != XmlNodeType.Whitespace)
@@ -212,7 +211,7 @@ namespace WSSConnector
                         {
                             // The comparison is exact and case-sensitive; if several entries
                             // match, the last one wins.
-                            if (subNode.Attributes != null && subNode.Attributes["RoleName"].Value.ToString() == RoleName)
+                            if (subNode.Attributes != null && subNode.Attributes["RoleName"] != null && subNode.Attributes["RoleName"].Value.ToString() == RoleName)
                             {
                                 mask = subNode.Attributes["Mask"].Value;
                             }
@@ -439,9 +438,10 @@ namespace WSSConnector
 
 				foreach (XmlNode n in node)
 				{
-					// Each child is expected to carry a "Title" attribute; a node without one
-					// throws and ends the whole read.
-					arrList.Add(n.Attributes["Title"].Value);
+					// Each element child is expected to carry a "Title" attribute; an element
+					// without one throws and ends the whole read.
+					if (n.NodeType != XmlNodeType.Whitespace)
+						arrList.Add(n.Attributes["Title"].Value);
 				}
 				ListCollection = arrList;
 			}

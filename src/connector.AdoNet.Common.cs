@@ -147,12 +147,12 @@ namespace WSSConnector
                         && (bClassUpp != null))
                     {
                         // For example, ColumnName "Title" with DataType "Text" produces <Field
-                        // Name="Title" Type="2" />. Names are not XML-escaped, and the result is
+                        // Name="Title" Type="2" />. Names are XML-escaped, and the result is
                         // built by repeated string concatenation.
                         fieldArray += "<Field ";
 
                         // column name is used and *not* the internal name
-                        fieldArray += "Name=\"" + ci.ColumnName + "\" ";
+                        fieldArray += "Name=\"" + System.Security.SecurityElement.Escape(ci.ColumnName) + "\" ";
                           
                         fieldArray += "Type=\"" + nDataType + "\"";
 

@@ -51,6 +51,8 @@ namespace SharePointSite
                 if (field.GetAttribute("DisplayName").Length == 0) field.SetAttribute("DisplayName", name);
                 added.Add(field);
             }
+            XmlElement properties = Node(op, "listProperties");
+            if (properties != null && properties.HasAttribute("Title")) l.Title = properties.GetAttribute("Title");
             // New fields go before the closing base fields, where the seeded lists have theirs.
             int at = l.Fields.FindIndex(f => f.GetAttribute("Name") == "Created" || f.GetAttribute("Name") == "Modified");
             l.Fields.InsertRange(at < 0 ? l.Fields.Count : at, added);

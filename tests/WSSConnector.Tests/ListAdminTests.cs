@@ -67,6 +67,22 @@ namespace WSSConnector.Tests
             Assert.Equal(new[] { "Lists/Notes/X", "Lists/Notes/X/Y", "Lists/Notes/X/Z" }, Folders("Notes"));
         }
 
+        [Fact]
+        public void ContentTypeSuffixesNameNoListOrFolder()
+        {
+            SharePointService service = (SharePointService)site.Connect();
+            Assert.NotNull(service.CreateList("Ledger#Item", Fields("R&D", "Number"), "Custom List"));
+            Assert.Equal("Number", service.SetWSSObject("Ledger").ListFieldCollectionIP.GetItem("R&D").DataType);
+
+            // The same folder opened without and then with a content type gets an entry for each.
+            Assert.NotNull(service.SetWSSObject("Tasks/CT"));
+            Assert.NotNull(service.SetWSSObject("Tasks/CT#Task"));
+            Assert.Equal(site.Server.Site.List("Tasks").ContentTypeId, service.GetWSSObject("Tasks/CT#Task").contentTypeID);
+            // A content type that the list does not have is opened as asked, and no folder is made.
+            Assert.Contains("Content type not found", service.SetWSSObject("Tasks#No Such Type").GetErrorMessage());
+            Assert.Equal(new[] { "Lists/Tasks/CT" }, Folders("Tasks"));
+        }
+
         string[] Folders(string list)
         {
             return site.Server.Site.List(list).Items.FindAll(i => i.IsFolder).ConvertAll(i => i["FileRef"]).ToArray();
@@ -79,6 +95,10 @@ namespace WSSConnector.Tests
             IEnumerator tasks = service.AlterList("Tasks", Fields("Cost", "Currency"));
             Assert.Equal("Currency", tasks.ListFieldCollectionIP.GetItem("Cost").DataType);
             Assert.Equal("Currency", service.SetWSSObject("Tasks").ListFieldCollectionIP.GetItem("Cost").DataType);
+
+            // A content-type entry alters its list and keeps the list's title.
+            Assert.NotNull(service.AlterList("Tasks#Task", Fields("Hours", "Number")));
+            Assert.Equal("Tasks", site.Server.Site.List("Tasks").Title);
 
             Assert.Null(service.AlterList("Nowhere", Fields("Cost", "Currency")));
             Assert.Contains("List does not exist", service.GetErrorMessage());

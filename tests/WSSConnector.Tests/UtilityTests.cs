@@ -29,6 +29,10 @@ namespace WSSConnector.Tests
             Assert.True(utils.AddPermission(site.Url, "", "Web", "Auditors", "role", 134287360));
             Assert.Equal("134287360", utils.GetPermissionMask(site.Url, "Auditors"));
             Assert.Equal("1011030767", utils.GetPermissionMask(site.Url, "Contribute"));
+            // An entry granted to a user has no role name and is passed over.
+            Assert.True(utils.AddPermission(site.Url, "", "Web", "SITE\\bob", "user", 1));
+            Assert.Equal("134287360", utils.GetPermissionMask(site.Url, "Auditors"));
+            Assert.Equal("", utils.GetErrorMessage());
         }
 
         [Fact]
