@@ -23,12 +23,12 @@ namespace WSSConnector
 
 		public override Object GetInitializer(LogicalMethodInfo methodInfo, SoapExtensionAttribute attr)
 		{
-			return (SOAPExtAttribute)attr;
+			return attr;
 		}
 
-		public override Object GetInitializer(Type obj)
+		public override Object GetInitializer(Type serviceType)
 		{
-			return obj;
+			return serviceType;
 		}
 
 		public override void Initialize(object initializer)

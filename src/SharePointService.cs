@@ -285,7 +285,6 @@ namespace WSSConnector
 
 			try
 			{
-				XmlDocument xmlDoc = new XmlDocument();
 				XmlNode ndResults = this.m_ListService.GetListCollection();
 
 				int cnt = 0;
@@ -322,7 +321,7 @@ namespace WSSConnector
 					{
 						// Get the WSS type based on the FeatureID and BaseType
 						int BaseType = Convert.ToInt32(ndList.Attributes["BaseType"].Value);
-						String FeatureId = Convert.ToString(ndList.Attributes["FeatureId"].Value);
+						String FeatureId = ndList.Attributes["FeatureId"].Value;
 
 						// On V3 the FeatureId mapping replaces the BaseType cast above.
 						// ServerTemplate is consulted only when the feature id is not one of the
@@ -333,7 +332,7 @@ namespace WSSConnector
 						if (wssListObject.wssType == WSSBaseType.Unknown)
 						{
 							BaseType = Convert.ToInt32(ndList.Attributes["BaseType"].Value);
-							string ServerTemplate = Convert.ToString(ndList.Attributes["ServerTemplate"].Value);
+							string ServerTemplate = ndList.Attributes["ServerTemplate"].Value;
 
 							wssListObject.wssType = GetType(ServerTemplate, BaseType);
 						}
@@ -402,9 +401,7 @@ namespace WSSConnector
 		{
 			WSSBaseType wss_type = WSSBaseType.Unknown;
 
-			string strType = strServerTemplate;
-
-			switch (strType)
+			switch (strServerTemplate)
 			{
 				case "100":							//100 is for custom list
 					wss_type = WSSBaseType.CustomList;
@@ -470,9 +467,7 @@ namespace WSSConnector
 			// up Unknown in the default branch.
 			WSSBaseType wss_type = (WSSBaseType)baseType;
 
-			string strFeature = featureID;
-
-			switch (strFeature)
+			switch (featureID)
 			{
 				case CUSTOMLIST:
 				case CALENDER:
@@ -563,7 +558,6 @@ namespace WSSConnector
 				{
 					return null;
 				}
-				int cnt = this.m_WSSObjects.Count;
 				WSSObject wssObject = GetWSSObject(aListName);
 
 				if (wssObject == null)
@@ -619,7 +613,6 @@ namespace WSSConnector
 		/// <returns></returns>
 		public bool ProcessForFolders(ref string aListName)
 		{
-			int cnt = this.m_WSSObjects.Count;
 			int i = 0;
 			WSSObject aWSSObject = GetWSSObject(aListName);
 
@@ -674,7 +667,7 @@ namespace WSSConnector
 					WSSObject newWSSObject = new WSSObject();
 
 					newWSSObject.name = isContentType ? aListName + this.LIST_CONTENT_TYPE_DELIMITER + strListContentType : aListName;
-					newWSSObject.parentFolder = (aWSSObject as WSSObject).parentFolder;
+					newWSSObject.parentFolder = aWSSObject.parentFolder;
 					// i still holds the delimiter position where the base list matched, so
 					// subFolder is everything after the base list name. For "Docs/A/B" with base
 					// "Docs", subFolder is "A/B"; a name with no folder part has none.
@@ -710,8 +703,8 @@ namespace WSSConnector
 					string subFldName = "";
 					String result = "<Result/>";
 					String errorIDs = "<Error ID=\"13\"";
-					String arrSuccess = "0x00000000";
-					String arrFolderExists = "0x8107090d";
+					String successCode = "0x00000000";
+					String folderExistsCode = "0x8107090d";
 
 					kauaiDws.Dws objDWS = new kauaiDws.Dws();
 					objDWS.Url = this.m_Site + DWS_SERVICE;
@@ -787,7 +780,7 @@ namespace WSSConnector
 							string resOut = newlist.InnerText;
 							// Success is the exact code 0x00000000, and a code starting with
 							// 0x8107090d also counts as success. Any other code returns false.
-							if (resOut.CompareTo(arrSuccess) != 0 && !resOut.StartsWith(arrFolderExists))
+							if (resOut.CompareTo(successCode) != 0 && !resOut.StartsWith(folderExistsCode))
 							{
 								return false;
 							}
@@ -902,7 +895,7 @@ namespace WSSConnector
 					}
 
 					ndResults = this.m_ListService.AddList(listOrgName, listOrgName, templateType);
-					retVal = (short)this.BuildWSSObjectCollection();
+					retVal = this.BuildWSSObjectCollection();
 					this.ProcessForFolders(ref listName);
 
 					if (xmlNewFields.Length == 0)
@@ -911,7 +904,7 @@ namespace WSSConnector
 				else
 				{
 					ndResults = this.m_ListService.AddList(listName, listName, templateType);
-					retVal = (short)this.BuildWSSObjectCollection();
+					retVal = this.BuildWSSObjectCollection();
 
 					if (xmlNewFields.Length == 0)
 						return this.SetWSSObject(listName);
@@ -947,36 +940,30 @@ namespace WSSConnector
 				XmlNode attr = ndResults.Attributes["Version"];
 
 				XmlDocument xmlDoc = new XmlDocument();
-				XmlNode xmlNodeFields = xmlDoc.CreateNode(XmlNodeType.Element, "Fields", "");
 				XmlNode xmlNodeMetaData = xmlDoc.CreateNode(XmlNodeType.Element, "List", "");
-				XmlNode xmlNodeFields_1 = xmlDoc.CreateNode(XmlNodeType.Element, "Fields", "");
-				XmlNode xmlNodeFields_2 = xmlDoc.CreateNode(XmlNodeType.Element, "Fields", "");
+				XmlNode xmlNodeNewFields = xmlDoc.CreateNode(XmlNodeType.Element, "Fields", "");
 
 				XmlAttribute xmlAttTitle = (XmlAttribute)xmlDoc.CreateNode(XmlNodeType.Attribute, "Title", "");
 				XmlAttribute xmlAttDesc = (XmlAttribute)xmlDoc.CreateNode(XmlNodeType.Attribute, "Description", "");
 				XmlAttribute xmlAttShowAttachments = (XmlAttribute)xmlDoc.CreateNode(XmlNodeType.Attribute, "Attachment", "");
-				XmlAttribute xmlAttNoCrawl = (XmlAttribute)xmlDoc.CreateNode(XmlNodeType.Attribute, "Ordered", "");
+				XmlAttribute xmlAttOrdered = (XmlAttribute)xmlDoc.CreateNode(XmlNodeType.Attribute, "Ordered", "");
 
 				// Modify Custom List
 				xmlAttTitle.Value = listOrgName;
 				xmlAttDesc.Value = listOrgName;
 				xmlAttShowAttachments.Value = "TRUE";
-				xmlAttNoCrawl.Value = "TRUE";
+				xmlAttOrdered.Value = "TRUE";
 
 				xmlNodeMetaData.Attributes.Append(xmlAttTitle);
 				xmlNodeMetaData.Attributes.Append(xmlAttDesc);
 				xmlNodeMetaData.Attributes.Append(xmlAttShowAttachments);
-				xmlNodeMetaData.Attributes.Append(xmlAttNoCrawl);
+				xmlNodeMetaData.Attributes.Append(xmlAttOrdered);
 
-				xmlNodeFields_1.InnerXml = xmlNewFields;
-
-				xmlNodeFields_2.InnerXml = "";
-
-				xmlNodeFields.InnerXml = "";
+				xmlNodeNewFields.InnerXml = xmlNewFields;
 
 				// Only the new-fields node is sent. The update and delete field arguments are
-				// null, and the two extra Fields nodes built above are not passed.
-				this.m_ListService.UpdateList(m_CurrentListID, xmlNodeMetaData, xmlNodeFields_1, null, null, attr.Value);
+				// null.
+				this.m_ListService.UpdateList(m_CurrentListID, xmlNodeMetaData, xmlNodeNewFields, null, null, attr.Value);
 
 			}
 			catch (System.Web.Services.Protocols.SoapException ex)
@@ -1029,33 +1016,27 @@ namespace WSSConnector
 				XmlNode attr = ndResults.Attributes["Version"];
 
 				XmlDocument xmlDoc = new XmlDocument();
-				XmlNode xmlNodeFields = xmlDoc.CreateNode(XmlNodeType.Element, "Fields", "");
 				XmlNode xmlNodeMetaData = xmlDoc.CreateNode(XmlNodeType.Element, "List", "");
-				XmlNode xmlNodeFields_1 = xmlDoc.CreateNode(XmlNodeType.Element, "Fields", "");
-				XmlNode xmlNodeFields_2 = xmlDoc.CreateNode(XmlNodeType.Element, "Fields", "");
+				XmlNode xmlNodeNewFields = xmlDoc.CreateNode(XmlNodeType.Element, "Fields", "");
 
 				XmlAttribute xmlAttTitle = (XmlAttribute)xmlDoc.CreateNode(XmlNodeType.Attribute, "Title", "");
 				XmlAttribute xmlAttDesc = (XmlAttribute)xmlDoc.CreateNode(XmlNodeType.Attribute, "Description", "");
 				XmlAttribute xmlAttShowAttachments = (XmlAttribute)xmlDoc.CreateNode(XmlNodeType.Attribute, "Attachment", "");
-				XmlAttribute xmlAttNoCrawl = (XmlAttribute)xmlDoc.CreateNode(XmlNodeType.Attribute, "Ordered", "");
+				XmlAttribute xmlAttOrdered = (XmlAttribute)xmlDoc.CreateNode(XmlNodeType.Attribute, "Ordered", "");
 
 				xmlAttTitle.Value = GetWSSObject(listName).listName;	// the list's own title, not a content type or folder entry
 				xmlAttDesc.Value = xmlAttTitle.Value;
 				xmlAttShowAttachments.Value = "TRUE";
-				xmlAttNoCrawl.Value = "TRUE";
+				xmlAttOrdered.Value = "TRUE";
 
 				xmlNodeMetaData.Attributes.Append(xmlAttTitle);
 				xmlNodeMetaData.Attributes.Append(xmlAttDesc);
 				xmlNodeMetaData.Attributes.Append(xmlAttShowAttachments);
-				xmlNodeMetaData.Attributes.Append(xmlAttNoCrawl);
+				xmlNodeMetaData.Attributes.Append(xmlAttOrdered);
 
-				xmlNodeFields_1.InnerXml = xmlNewFields;
+				xmlNodeNewFields.InnerXml = xmlNewFields;
 
-				xmlNodeFields_2.InnerXml = "";
-
-				xmlNodeFields.InnerXml = "";
-
-				this.m_ListService.UpdateList(m_CurrentListID, xmlNodeMetaData, xmlNodeFields_1, null, null, attr.Value);
+				this.m_ListService.UpdateList(m_CurrentListID, xmlNodeMetaData, xmlNodeNewFields, null, null, attr.Value);
 			}
 			catch (System.Web.Services.Protocols.SoapException ex)
 			{

@@ -211,7 +211,7 @@ namespace WSSConnector
                         {
                             // The comparison is exact and case-sensitive; if several entries
                             // match, the last one wins.
-                            if (subNode.Attributes != null && subNode.Attributes["RoleName"] != null && subNode.Attributes["RoleName"].Value.ToString() == RoleName)
+                            if (subNode.Attributes != null && subNode.Attributes["RoleName"] != null && subNode.Attributes["RoleName"].Value == RoleName)
                             {
                                 mask = subNode.Attributes["Mask"].Value;
                             }

@@ -133,18 +133,18 @@ namespace WSSConnector
                 if (ci != null)
                 {
                        int nDataType;
-                       string bClassUpp;
+                       string matchMethod;
                        bool dfound = fieldTypes.TryGetValue(ci.DataType, out nDataType);
                        // DontCareType has no entry in QUERYOPTION_MATCH_METHOD, so fields with
                        // that classification are never emitted.
-                       bool cfound = WSSConnector.AdoNetCommon.QUERYOPTION_MATCH_METHOD.TryGetValue(ci.Classification, out bClassUpp);
+                       bool cfound = WSSConnector.AdoNetCommon.QUERYOPTION_MATCH_METHOD.TryGetValue(ci.Classification, out matchMethod);
                        // A field is kept only if its DataType name is in fieldTypes
                        // (case-sensitive) and its base-type flag matches bFromBaseType.
                        if (dfound
                         && cfound
                         && (ci.FromBaseType == bFromBaseType)
                         && (nDataType >= 0 && nDataType <= 26) 
-                        && (bClassUpp != null))
+                        && (matchMethod != null))
                     {
                         // For example, ColumnName "Title" with DataType "Text" produces <Field
                         // Name="Title" Type="2" />. Names are XML-escaped, and the result is
@@ -422,7 +422,7 @@ namespace WSSConnector
     {
         public void SetItem(SPListField ob)
         {
-            SetItem(ob.InternalName, (object)ob);
+            SetItem(ob.InternalName, ob);
         }
 
         /// <summary>

@@ -73,7 +73,7 @@ namespace WSSConnector.ADONET{
             this.Value = o;
         }
 
-        public ListField(string intName, string colName, string disName, string dataType, bool primKey, bool readOnly, bool lookup, WSSConnector.FieldClassification fieldFlags, object o)
+        public ListField(string intName, string colName, string disName, string dataType, bool primKey, bool readOnly, bool richText, WSSConnector.FieldClassification fieldFlags, object o)
         {
             this.InternalName = intName;
             this.ColumnName = colName;
@@ -81,7 +81,7 @@ namespace WSSConnector.ADONET{
             this.DataType = dataType;
             this.PrimaryKey = primKey;
             this.ReadOnly = readOnly;
-            this.RichText = lookup;
+            this.RichText = richText;
             this.Classification = fieldFlags;
             this.ValueSet = false;
             this.Value = o;
@@ -156,7 +156,7 @@ namespace WSSConnector.ADONET{
 
             // Returns null for unknown names, and the cast throws if the string overload stored a
             // non-ListField under that name.
-            return (_vdRecord.ContainsKey(colName)) ? (ListField)_vdRecord[colName] : (ListField)null;
+            return (_vdRecord.ContainsKey(colName)) ? (ListField)_vdRecord[colName] : null;
         }
 
         private int GetItemCount()
