@@ -91,8 +91,8 @@ namespace WSSConnector
 		private string				m_FolderPath;
 		private	UInt16				m_uAdvAttachOption;
 		private	int					m_InsertCount;
-		private const char BACKWARD_SLASH  = '/';
-		private const char FORWARD_SLASH   = '\\';
+		private const char SLASH  = '/';
+		private const char BACKSLASH   = '\\';
 		private const char REPLACEMENT_CHAR = '_';
 		private string				m_strFolderPath = "";
 		private const string EMPTY_FOLDER_DEFAULT_CAPTION = "(Not Categorized)";
@@ -243,7 +243,7 @@ namespace WSSConnector
  
 				XmlNode nodes  ;
 
-				if ( (int)m_SiteVersion == (int)SPSiteVersion.V2 )
+				if ( m_SiteVersion == SPSiteVersion.V2 )
 				{
 					nodes = rsNode.FirstChild;											
 				}
@@ -506,7 +506,7 @@ namespace WSSConnector
 
 				// check whether the document upload service is available
 				try{
-					if ( (int)m_SiteVersion == (int)SPSiteVersion.V2 )
+					if ( m_SiteVersion == SPSiteVersion.V2 )
 					{
 						kauaiDocUpload.WSSDocService docUpload = new kauaiDocUpload.WSSDocService();
 						docUpload.Credentials = m_UserCredential;
@@ -548,7 +548,7 @@ namespace WSSConnector
 			try{
 				m_bApplyTransformation = true;
 				IgnoreFileNameTransformationRegKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\ZALMEZO Technology, Inc.\\ecKnowledge\\Server\\WSSOptions");
-				int ignoreTransform = (int)IgnoreFileNameTransformationRegKey.GetValue("IgnoreFileNameTransformation", (int)0 );
+				int ignoreTransform = (int)IgnoreFileNameTransformationRegKey.GetValue("IgnoreFileNameTransformation", 0 );
 				if (ignoreTransform == 1){
 					m_bApplyTransformation = false;
 				}
@@ -622,8 +622,8 @@ namespace WSSConnector
 
 			m_bDoclibURL = true; 
 
-			// replace forward slash
-			strDoclibURL = strDoclibURL.Replace( FORWARD_SLASH, BACKWARD_SLASH );		
+			// replace back slashes
+			strDoclibURL = strDoclibURL.Replace( BACKSLASH, SLASH );		
 
 			if( !strDoclibURL.EndsWith( "/" ))
 				strDoclibURL += "/";
@@ -641,7 +641,7 @@ namespace WSSConnector
 		//
 		public void Initialize()
 		{
-			bool emptyCollectionFlag = false	;
+			bool bHasItems = false	;
 
 			m_CurrentIndex = -1;
             
@@ -670,12 +670,12 @@ namespace WSSConnector
 
 							if ( node.NodeType != XmlNodeType.Whitespace )
 							{
-								emptyCollectionFlag = true;
+								bHasItems = true;
 								break ;
 							}
 						}
 
-						if ( !emptyCollectionFlag )
+						if ( !bHasItems )
 						{
 							m_Max = 0;
 						}
@@ -723,8 +723,8 @@ namespace WSSConnector
 				DataRow  currRow = null;
 				try{
 					//get # of rows
-					DataTable tables = m_QueryResult.Tables[0] ;
-					m_Max = tables.Rows.Count ;
+					DataTable table = m_QueryResult.Tables[0] ;
+					m_Max = table.Rows.Count ;
 				
 					m_CurrentIndex++;
 
@@ -742,7 +742,7 @@ namespace WSSConnector
 						//populate the list
 						if( currRow != null )
 						{							
-							DataColumnCollection columns = tables.Columns ;
+							DataColumnCollection columns = table.Columns ;
 							for(int i = 0 ; i < listCollection.GetItemCount() ; i++)
 							{
 								ISPListField listField = listCollection.GetItem(i);
@@ -771,7 +771,7 @@ namespace WSSConnector
 										string url = m_Site + "/default.aspx" ;
 										string strID2 = columns[ "ID" ] == null?(strID):(string)currRow["ID"];
 										string strValue = m_ecKWSSPluginSrvc.GetRoleDefinitionUsers(url , m_wssObject.listName, Convert.ToInt32(strID2) , strRoleDefName);
-										listCollection.SetItem( listField.InternalName , (Object)strValue);										
+										listCollection.SetItem( listField.InternalName , strValue);										
 									}									
 								}
 
@@ -786,7 +786,7 @@ namespace WSSConnector
 										int	nIndex	= strValueTemp.IndexOf( ";" );
 										string strValue = GetLookupValue( strDisplayName, strValueTemp.Substring( 0, nIndex ) );
 
-										listCollection.SetItem(strDisplayName , (Object)strValue);
+										listCollection.SetItem(strDisplayName , strValue);
 									}
 									else if ( listField.DataType == "User" )
 									{
@@ -796,7 +796,7 @@ namespace WSSConnector
 											strValueTempCloned = strValueTemp.Substring( nIndex + 1 );
 										}
 
-										listCollection.SetItem(strDisplayName , (Object)strValueTempCloned);
+										listCollection.SetItem(strDisplayName , strValueTempCloned);
 									}
 									else if ( listField.DataType == "Calculated" || listField.IsCalculated )
 									{
@@ -806,7 +806,7 @@ namespace WSSConnector
 											strValueTempCloned = strValueTemp.Substring( nIndex + 2 );
 										}
 
-										listCollection.SetItem(strDisplayName , (Object)strValueTempCloned);
+										listCollection.SetItem(strDisplayName , strValueTempCloned);
 									}
 									else if ( listField.DataType == "MultiChoice" )
 									{
@@ -816,9 +816,9 @@ namespace WSSConnector
 											strValueTempCloned = strValueTempCloned.Replace(";#", ";");
 											strValueTempCloned = strValueTempCloned.Substring(1, strValueTempCloned.Length - 2);
 										}
-										listCollection.SetItem(strDisplayName, (Object)strValueTempCloned);
+										listCollection.SetItem(strDisplayName, strValueTempCloned);
 									}
-									else if ( strDisplayName == "FOLDERPATH" ) 
+									else if ( strDisplayName == FIELD_FOLDERPATH ) 
 									{
 										string strValueTempCloned = string.Empty ;
 										// remove doc-directory
@@ -830,7 +830,7 @@ namespace WSSConnector
 										{
 											strValueTempCloned = strValueTempCloned.Remove( 0, nPosition + strPrefix.Length );
 										}
-										listCollection.SetItem(strDisplayName , (Object)strValueTempCloned);
+										listCollection.SetItem(strDisplayName , strValueTempCloned);
 									
 									}else if( listField.DataType == "Number" ) {
 										//from string to numeric types. - trim the leding #
@@ -839,11 +839,11 @@ namespace WSSConnector
 										if ( nIndex > 0 ) {
 											strValueTempCloned = strValueTempCloned.Substring( ( nIndex + 2 ) );
 										}
-										listCollection.SetItem(strDisplayName , (Object)strValueTempCloned);
+										listCollection.SetItem(strDisplayName , strValueTempCloned);
 									}
 									else
 									{
-										listCollection.SetItem( strDisplayName , (Object)strValueTemp );
+										listCollection.SetItem( strDisplayName , strValueTemp );
 									}
 									
 									if ( strDisplayName.CompareTo("ID") == 0 )
@@ -865,7 +865,7 @@ namespace WSSConnector
 					return null;
 				}
 
-				ret = (Object)currRow;
+				ret = currRow;
 			}
 			else
 			{
@@ -972,7 +972,7 @@ namespace WSSConnector
 											string url = m_Site + "/default.aspx" ;
 											string strID2 = rowItemNode.Attributes[ "ows_ID" ] == null?(strID):rowItemNode.Attributes[ "ows_ID" ].Value ;
 											string strValue = m_ecKWSSPluginSrvc.GetRoleDefinitionUsers(url , m_wssObject.listName, Convert.ToInt32(strID2) , strRoleDefName);
-											listCollection.SetItem( listField.InternalName , (Object)strValue);										
+											listCollection.SetItem( listField.InternalName , strValue);										
 										}									
 									}
 
@@ -984,7 +984,7 @@ namespace WSSConnector
 											int	nIndex	= rowItemNode.Attributes[ strColumnName ].Value.IndexOf( ";" );
 											string	strValue = GetLookupValue( strDisplayName, rowItemNode.Attributes[ strColumnName ].Value.Substring( 0, nIndex ) );
 
-											listCollection.SetItem(strDisplayName , (Object)strValue);
+											listCollection.SetItem(strDisplayName , strValue);
 										}
 										else if ( listField.DataType == "User" && listField.IsMapped)
 										{ 
@@ -995,7 +995,7 @@ namespace WSSConnector
 												strValue = rowItemNode.Attributes[ strColumnName ].Value.Substring(nIndex + 1);
 											}
 											
-											listCollection.SetItem(strDisplayName , (Object)strValue);
+											listCollection.SetItem(strDisplayName , strValue);
 										}
 										else if ( listField.DataType == "Calculated" || listField.IsCalculated )
 										{						
@@ -1005,7 +1005,7 @@ namespace WSSConnector
 												strValueTemp = rowItemNode.Attributes[ strColumnName ].Value.Substring( nIndex + 2 );
 											}
 
-											listCollection.SetItem(strDisplayName , (Object)strValueTemp);
+											listCollection.SetItem(strDisplayName , strValueTemp);
 										}
 										else if ( listField.DataType == "MultiChoice" )
 										{
@@ -1017,7 +1017,7 @@ namespace WSSConnector
 											}
 											listCollection.SetItem(strDisplayName, strValueTemp);
 										}
-										else if ( strDisplayName == "FOLDERPATH" ) 
+										else if ( strDisplayName == FIELD_FOLDERPATH ) 
 										{
 											string	strValueTemp	= rowItemNode.Attributes[ strColumnName ].Value.ToString();
 											// remove doc-directory
@@ -1031,7 +1031,7 @@ namespace WSSConnector
 												strValueTemp = strValueTemp.Remove( 0, nPosition + strPrefix.Length );
 											}
 
-											listCollection.SetItem( strDisplayName, (Object)strValueTemp );
+											listCollection.SetItem( strDisplayName, strValueTemp );
 									
 										}
 										else if ( strDisplayName == FIELD_POST_ID ) 
@@ -1042,7 +1042,7 @@ namespace WSSConnector
 												strValueTempCloned = rowItemNode.Attributes[ strColumnName ].Value.Substring( nPosition + 1 );
 											}
 
-											listCollection.SetItem( strDisplayName, (Object)strValueTempCloned );
+											listCollection.SetItem( strDisplayName, strValueTempCloned );
 									
 										}else if( listField.DataType == "Number" ) {											
 											string	strValueTemp	= rowItemNode.Attributes[ strColumnName ].Value.ToString();
@@ -1051,9 +1051,9 @@ namespace WSSConnector
 											{
 												strValueTemp = strValueTemp.Substring( (nPosition + 2) );
 											}
-											listCollection.SetItem(strDisplayName , (Object)strValueTemp);
+											listCollection.SetItem(strDisplayName , strValueTemp);
 										}else{
-											listCollection.SetItem(strDisplayName , (Object)rowItemNode.Attributes[ strColumnName ].Value);
+											listCollection.SetItem(strDisplayName , rowItemNode.Attributes[ strColumnName ].Value);
 										}
 				
 										if ( strColumnName.CompareTo("ID") == 0 )
@@ -1093,7 +1093,7 @@ namespace WSSConnector
 
 				}while (rowItemNode != null);
 
-				ret =  (Object)rowItemNode ;
+				ret =  rowItemNode ;
 			
 			}
 			return ret ;
@@ -1115,7 +1115,7 @@ namespace WSSConnector
 					m_ecKWSSPluginSrvc.Url = m_Site + ECK_V3DISCUSS_SRVICE;
 					string url = m_Site + "/default.aspx" ;
 					string strValue = m_ecKWSSPluginSrvc.GetRoleDefinitionUsers(url , m_wssObject.listName, Convert.ToInt32(m_CurrentItemID) , strRoleDefName);
-					listFC.SetItem( listField.InternalName , (Object)strValue);										
+					listFC.SetItem( listField.InternalName , strValue);										
 				}
 			}
 		}
@@ -1290,7 +1290,7 @@ namespace WSSConnector
 							if ( computedKeyField != null ) {
 								ISPListField COMPUTED_KEYField	= groupFC.GetItem ( COMPUTED_KEY );
 								if ( COMPUTED_KEYField != null && COMPUTED_KEYField.Value != null ){
-									groupFC.SetItem(UNID , (Object)COMPUTED_KEYField.Value.ToString());					
+									groupFC.SetItem(UNID , COMPUTED_KEYField.Value.ToString());					
 								}
 							}
 						}
@@ -1309,7 +1309,7 @@ namespace WSSConnector
 							if ( computedKeyField != null )	{
 								ISPListField COMPUTED_KEYField	= groupFC.GetItem ( COMPUTED_KEY );
 								if ( COMPUTED_KEYField != null && COMPUTED_KEYField.Value != null){
-									groupFC.SetItem(UNID , (Object)COMPUTED_KEYField.Value.ToString());
+									groupFC.SetItem(UNID , COMPUTED_KEYField.Value.ToString());
 								}
 							}
 						}
@@ -1317,7 +1317,7 @@ namespace WSSConnector
 
 					// reset parent 
 					if ( PARENT_UNIDField != null) {
-						groupFC.SetItem(PARENT_UNID , (Object)(mainTopixUNID.Length > 0?mainTopixUNID:mainTopixComputed_Key));
+						groupFC.SetItem(PARENT_UNID , (mainTopixUNID.Length > 0?mainTopixUNID:mainTopixComputed_Key));
 					}
 					// check the thread hierarchy to make sure we're the right level
 					bFoundRow = (( thisRowType == m_responseLevel )?true:false);
@@ -1346,8 +1346,8 @@ namespace WSSConnector
 		private bool IsResponse(string mainTopic, string resp)
 		{
 			bool	bResponse = false;
-			string	tmp = resp.Substring(0, resp.Length - 14);
-			if ( mainTopic.CompareTo(tmp) == 0 )	{
+			string	respParent = resp.Substring(0, resp.Length - 14);
+			if ( mainTopic.CompareTo(respParent) == 0 )	{
 				bResponse = true ;
 			}
 
@@ -1459,9 +1459,9 @@ namespace WSSConnector
 		{
 			string fName = "";
 			if ( nIndex <  m_Attachments.Length) {
-				int nLen = m_Attachments[nIndex].LastIndexOf("/");
-				if(nLen != -1){
-					fName = m_Attachments[nIndex].Substring(nLen + 1);
+				int nPos = m_Attachments[nIndex].LastIndexOf("/");
+				if(nPos != -1){
+					fName = m_Attachments[nIndex].Substring(nPos + 1);
 				}
 			}
 
@@ -1507,7 +1507,7 @@ namespace WSSConnector
 					{
 						m_strFolderPath = FolderPathField.Value.ToString();
 						folderPath = m_strFolderPath;
-						folderPath = folderPath.Trim( new char []{ FORWARD_SLASH, BACKWARD_SLASH } );
+						folderPath = folderPath.Trim( new char []{ BACKSLASH, SLASH } );
 					}
 					
 					GetSubFolderLevelValues();
@@ -1519,7 +1519,7 @@ namespace WSSConnector
 							if( strCategory.Trim() == string.Empty )
 								strCategory = EMPTY_FOLDER_DEFAULT_CAPTION ;
 							if( folderPath != string.Empty)
-								folderPath += BACKWARD_SLASH ;
+								folderPath += SLASH ;
 							folderPath += strCategory ;
 						}
 					}
@@ -1538,7 +1538,7 @@ namespace WSSConnector
 					}
 					if( !string.IsNullOrEmpty( folderPath )) {
 						if( m_FolderPath != string.Empty )
-							m_FolderPath += BACKWARD_SLASH ;
+							m_FolderPath += SLASH ;
 						m_FolderPath += folderPath;
 					}
 					
@@ -1584,8 +1584,7 @@ namespace WSSConnector
 						case DELETE:
 							ISPListField fldID = m_ListFieldCollection.GetItem("ID");
 							string idVal = (fldID != null)? (string)fldID.Value: "";
-							string compKey = idVal;
-							DeleteSPV3Discussion(compKey);
+							DeleteSPV3Discussion(idVal);
 							break;
 						case QUERY:
 							string WhereClause = ""; 
@@ -1639,7 +1638,7 @@ namespace WSSConnector
 						{
 							kauaiDocUpload.WSSDocService localService = new kauaiDocUpload.WSSDocService() ;
 							localService.Credentials = this.m_UserCredential ;
-							if( (int)m_SiteVersion == (int)SPSiteVersion.V2 )
+							if( m_SiteVersion == SPSiteVersion.V2 )
 							{
 								localService.Url = m_Site + ECK_V2DOC_SERVICE;
 							}
@@ -1666,7 +1665,6 @@ namespace WSSConnector
 									subFolder = subFolder + "/" + m_FolderPath ;
 								}
 
-								string strOpCode =  OpCode;						
 
 								//initial field info
 								eckFieldsInfo[] Fields = null ;
@@ -1678,7 +1676,7 @@ namespace WSSConnector
 								InitializECKFields(ref Fields);
 								// copy fields from the XmlNode
 								CopyFields(ref Fields , myItemNode) ;	
-								sRet = m_ecKWSSPluginSrvc.UpdateFolderListItems(webURL , subFolder, Fields , strOpCode );
+								sRet = m_ecKWSSPluginSrvc.UpdateFolderListItems(webURL , subFolder, Fields , OpCode );
 								if (IsNaturalNumber(sRet))
 									m_CurrentItemID = sRet ;
 								else if(sRet.Length>0)
@@ -1719,7 +1717,6 @@ namespace WSSConnector
 									subFolder = subFolder + "/" + m_FolderPath ;
 								}
 
-								string strOpCode =  OpCode;						
 
 								//initial field info
 								eckFieldsInfo[] Fields = null ;
@@ -1731,7 +1728,7 @@ namespace WSSConnector
 								InitializECKFields(ref Fields);
 								// copy fields from the XmlNode
 								CopyFields(ref Fields , myItemNode) ;	
-								sRet = m_ecKWSSPluginSrvc.UpdateFolderListItems(webURL , subFolder, Fields , strOpCode );
+								sRet = m_ecKWSSPluginSrvc.UpdateFolderListItems(webURL , subFolder, Fields , OpCode );
 								if (IsNaturalNumber(sRet))
 									m_CurrentItemID = sRet ;
 								else if(sRet.Length>0)
@@ -1824,13 +1821,10 @@ namespace WSSConnector
 						if ( IsSPV3ListFolders() )
 						{
 
-							string tmpm_XMLQuery = processCAMLQuerrys(m_XMLQuery);			
 				
-							queryTag.InnerXml = tmpm_XMLQuery ;
+							queryTag.InnerXml = processCAMLQuerrys(m_XMLQuery) ;
 
-							XmlNode nVFieldTag = viewFieldTag;
-							string sVFieldTag = ( (m_XMLViewFields != null)?(m_XMLViewFields):"" );
-							nVFieldTag.InnerXml = sVFieldTag;
+							viewFieldTag.InnerXml = (m_XMLViewFields != null) ? m_XMLViewFields : "";
 
 							queryOption.InnerXml = FOLDER_TEMPLATE.Replace("<<subFoldername>>" , m_wssObject.subFolder );
 
@@ -1880,13 +1874,13 @@ namespace WSSConnector
 					}
 				}
 
-				object filenency = null;
-				object filenencyTmp = null ;
+				ISPListField computedFileNameField = null;
+				object computedFileName = null ;
                 
-				filenency = m_ListFieldCollection.GetItemByInternalName( ECK_CUST_COMPUTED );
-				filenencyTmp = (filenency == null )?(filenency):((ISPListField)filenency).Value;
+				computedFileNameField = m_ListFieldCollection.GetItemByInternalName( ECK_CUST_COMPUTED );
+				computedFileName = (computedFileNameField == null )?null:computedFileNameField.Value;
 
-				m_strComputedFileName = (filenencyTmp == null)?"":filenencyTmp.ToString();
+				m_strComputedFileName = (computedFileName == null)?"":computedFileName.ToString();
 				m_ListFieldCollection.ClearValues();
 
 
@@ -1908,7 +1902,6 @@ namespace WSSConnector
 
 		private string processCAMLQuerrys(string XMLQuerry)
 		{
-			string	retVal					= "";
 			string	strSiteName				= "";
 
 			if( m_strSiteName.Length > 0 )
@@ -1919,7 +1912,7 @@ namespace WSSConnector
 			string filterClause_start		= "<Where>";
 			string filterClause_end			= "</Where>";
 			string filterWhereClause_end	= "</And></Where>";
-			string fileter					= "";
+			string filter					= "";
 
 			string FileFilter				= "<Eq><FieldRef Name=\"FileDirRef\"/><Value Type=\"String\">" + strSiteName + "Lists/" + m_wssObject.parentFolder + "/" + 
 				m_wssObject.subFolder + "</Value></Eq>";
@@ -1932,41 +1925,39 @@ namespace WSSConnector
 
 			if(XMLQuerry == "" )
 			{
-				fileter = filterClause_start;
-				fileter += FileFilter;
-				fileter += filterClause_end;
+				filter = filterClause_start;
+				filter += FileFilter;
+				filter += filterClause_end;
 			}
 			else
 			{
 				if(XMLQuerry.IndexOf("<Where>") > -1)
 				{
 						
-					fileter = filterWhereClause_start;
-					fileter += FileFilter;
+					filter = filterWhereClause_start;
+					filter += FileFilter;
 					int nIndex = XMLQuerry.IndexOf("<Where>") + "<where>".Length ;
 					int len =  XMLQuerry.IndexOf("</Where>") - "<where>".Length ;
-					fileter += XMLQuerry.Substring(nIndex , len );
-					fileter += filterWhereClause_end;
+					filter += XMLQuerry.Substring(nIndex , len );
+					filter += filterWhereClause_end;
 
 				}
 				else if (XMLQuerry.IndexOf("<OrderBy>") > -1)
 				{
-					fileter = filterClause_start;
-					fileter += FileFilter;
-					fileter += filterClause_end;
-					fileter += XMLQuerry;
+					filter = filterClause_start;
+					filter += FileFilter;
+					filter += filterClause_end;
+					filter += XMLQuerry;
 				}
 				else
 				{
-					fileter = filterClause_start;
-					fileter += FileFilter;
-					fileter += filterClause_end;				
+					filter = filterClause_start;
+					filter += FileFilter;
+					filter += filterClause_end;				
 				}
 			}
 
-			retVal = fileter;
-
-			return retVal;
+			return filter;
 		}
 
 		private int ProcessHierarchy()
@@ -1975,7 +1966,7 @@ namespace WSSConnector
 			string	strSearch			= "";
 			string	parentUNID			= "";
 			string	ordering			= "";
-			string	stringReturn		= "";
+			string	parentOrdering		= "";
 			int		ret					= 0;
 
 			
@@ -2011,8 +2002,7 @@ namespace WSSConnector
 				m_InsertCount++;
 				i = i + 1000 + m_InsertCount;
 				ordering = ordering.Remove(0,4);
-				string strTempReturn = Convert.ToString(i);
-				ordering = ordering.Insert(0 , strTempReturn);
+				ordering = ordering.Insert(0 , Convert.ToString(i));
 
 				ISPListField	COMPUTED_KEYField		= m_ListFieldCollection.GetItem(COMPUTED_KEY);
 
@@ -2024,30 +2014,30 @@ namespace WSSConnector
 				{
 					strSearch			= "<Where><Eq><FieldRef Name=\"" + COMPUTED_KEY + "\" /><Value Type=\"Text\">" + escapedParentUNID + "</Value></Eq></Where>";
 					arrString			= WSSLookUP(fieldsName1, strViewFields, strSearch);
-					stringReturn		= arrString[0] == null?"":arrString[0] ;
+					parentOrdering		= arrString[0] == null?"":arrString[0] ;
 					parentThread	    = arrString[1] == null?"":arrString[1] ;
 				}
 
-				if ( COMPUTED_KEYField == null || ( (stringReturn == null || stringReturn == "") && (parentThread == null || parentThread == "") ) )
+				if ( COMPUTED_KEYField == null || ( (parentOrdering == null || parentOrdering == "") && (parentThread == null || parentThread == "") ) )
 				{
 					strSearch			= "<Where><Eq><FieldRef Name=\"" + UNID + "\" /><Value Type=\"Text\">" + escapedParentUNID + "</Value></Eq></Where>";
 					arrString			= WSSLookUP(fieldsName1, strViewFields, strSearch);
-					stringReturn		= arrString[0] == null?"":arrString[0] ;
+					parentOrdering		= arrString[0] == null?"":arrString[0] ;
 					parentThread	    = arrString[1] == null?"":arrString[1] ;
 				}
 				
-				if ( stringReturn == null || (stringReturn.Length == 0 && parentThread.Length == 0) ){
+				if ( parentOrdering == null || (parentOrdering.Length == 0 && parentThread.Length == 0) ){
 					// the parent document was not found
 					ret = -1;
 					return ret;
 				}
 
 				// only connect the response if it does not already belong to the parent
-				if ( ordering.IndexOf( stringReturn ) != -1 || stringReturn.Length == 0 ) {
+				if ( ordering.IndexOf( parentOrdering ) != -1 || parentOrdering.Length == 0 ) {
 					return ret;
 				}
 
-				string batchOrdering					= stringReturn + ordering;
+				string batchOrdering					= parentOrdering + ordering;
 
 				//process...
 				XmlDocument batchDoc    = new XmlDocument() ;
@@ -2120,7 +2110,7 @@ namespace WSSConnector
 					XmlElement queryOption			= doc.CreateElement("QueryOptions");
 					queryTag.InnerXml				= whereClause;
 					viewFieldTag.InnerXml			= selectClause;
-					string tmp						= string.Empty;
+					string strQueryOption						= string.Empty;
 					if ( IsSPV3ListFolders() )
 					{
 						string subFolderPath		= string.Empty;
@@ -2129,17 +2119,17 @@ namespace WSSConnector
 						}
 						if( !string.IsNullOrEmpty( m_FolderPath )) {
 							if( subFolderPath != string.Empty )
-								subFolderPath += BACKWARD_SLASH ;
+								subFolderPath += SLASH ;
 							subFolderPath += m_FolderPath;
 						}
 
 						if ( subFolderPath != string.Empty ) 
 						{
-							tmp = FOLDER_TEMPLATE.Replace( "<<subFoldername>>" , System.Security.SecurityElement.Escape( subFolderPath ) );
+							strQueryOption = FOLDER_TEMPLATE.Replace( "<<subFoldername>>" , System.Security.SecurityElement.Escape( subFolderPath ) );
 						}
 					}
                     
-					queryOption.InnerXml			= tmp;
+					queryOption.InnerXml			= strQueryOption;
 
 					string rowLimit					= "100000";
 					XmlNode rsNode					= ecKGetListItems( m_CurrentListID, null, queryTag, viewFieldTag, rowLimit, queryOption, "" );
@@ -2182,8 +2172,7 @@ namespace WSSConnector
 
 								for( int k = 0 ; k < aLen ; k ++ )
 								{
-									string s = selectColumns[k];
-									if ( nodeName.CompareTo(s) == 0 ){
+									if ( nodeName.CompareTo(selectColumns[k]) == 0 ){
 										strReturn[k] = rowNode.Attributes[j].Value.ToString();
 										break;
 									}                        
@@ -2263,10 +2252,10 @@ namespace WSSConnector
 
 				int nPos = FromFileName.LastIndexOf('\\' );
 				int nPos2 = FromFileName.LastIndexOf('/' );
-				string strSNArray0 = FromFileName;
+				string strShortFileName = FromFileName;
 				if( nPos > -1 || nPos2 > -1 )
 				{
-					strSNArray0 = FromFileName.Substring( ( nPos2 > nPos )?(nPos2+1):(nPos+1) ); 
+					strShortFileName = FromFileName.Substring( ( nPos2 > nPos )?(nPos2+1):(nPos+1) ); 
 				}
 
 				//substitute filename
@@ -2275,7 +2264,7 @@ namespace WSSConnector
 				string destExt			= "";
 				string destPreName		= "";
 				string destSufName		= "";				
-				string sourceFileName	= strSNArray0;
+				string sourceFileName	= strShortFileName;
 				string rawFileName		= m_strComputedFileName;
 				int nIndex0;
 
@@ -2391,19 +2380,19 @@ namespace WSSConnector
 					SetErrorMessage( "Error: " + soape.Message);
 					System.Console.WriteLine("{0}" , m_ErrorMessage);
 				
-					return ret = ret = -1;
+					return -1;
 				}
 				
 
-				string theStr;
+				string strBase64Content;
 				try{
-					theStr = Convert.ToBase64String(bytes, 0, bytes.Length);
+					strBase64Content = Convert.ToBase64String(bytes, 0, bytes.Length);
 				}
 				catch( ArgumentNullException ){ 
 					SetErrorMessage( "Error: Binary data array is null.");
 					System.Console.WriteLine(m_ErrorMessage);
 				
-					return ret = ret = -1;
+					return -1;
 				}	
 
 				XmlNode rsNode	= m_ListService.GetAttachmentCollection( m_CurrentListID , tmpItemID);
@@ -2411,7 +2400,7 @@ namespace WSSConnector
 				int nTotal		= rsNode.ChildNodes.Count;
 				// remove file with the same file-name
 				for( nCount = 0; nCount < nTotal; nCount++ ) {
-					if ( rsNode.ChildNodes[nCount].InnerXml.EndsWith( strSNArray0 )) {
+					if ( rsNode.ChildNodes[nCount].InnerXml.EndsWith( strShortFileName )) {
 						m_ListService.DeleteAttachment(m_CurrentListID, tmpItemID, rsNode.ChildNodes[nCount].InnerXml );
 					}
 				}
@@ -2429,7 +2418,7 @@ namespace WSSConnector
 				filePath = GetSPValidFileName(filePath);
 				System.Data.DataRow roFields =  GetReadOnlyFields();
 
-				m_ListService.AddAttachment(m_CurrentListID , tmpItemID , filePath, Convert.FromBase64String(theStr) );				
+				m_ListService.AddAttachment(m_CurrentListID , tmpItemID , filePath, Convert.FromBase64String(strBase64Content) );				
 
 				//update read only field
 
@@ -2442,7 +2431,7 @@ namespace WSSConnector
 				SetErrorMessage( "Message: " + soape.Message + "\nDetail: " + soape.Detail.InnerText);
 				System.Console.WriteLine(m_ErrorMessage);
 				
-				return ret = ret = -1;
+				return -1;
 			}
 			catch(System.Exception soape){
 				SetErrorMessage( "Error Message: " + soape.Message);
@@ -2471,9 +2460,9 @@ namespace WSSConnector
 			//get the URL address of this attachments collection
 			
 			string	strLink	= "";
-			string	strSNArray0 = "";
-			int		nArrayPos	= 0;	// nPos
-			int		nlenAudio	= sFileName.Length;
+			string	strAttachmentURL = "";
+			int		nURLLength	= 0;
+			int		nFileNameLength	= sFileName.Length;
 
 
 			try{
@@ -2485,17 +2474,17 @@ namespace WSSConnector
 
 				for(int i = 0; i < m_AttachmentCount; i++){
 										
-					strSNArray0 = m_Attachments[i];
+					strAttachmentURL = m_Attachments[i];
 										
-					nArrayPos = strSNArray0.Length;
+					nURLLength = strAttachmentURL.Length;
 
-					if(nArrayPos < nlenAudio){
+					if(nURLLength < nFileNameLength){
 						continue;
 					}
 
-					string newFileName = strSNArray0.Substring( nArrayPos - nlenAudio);
-					if(newFileName.CompareTo( sFileName ) == 0){
-						strLink = strSNArray0;
+					string strURLTail = strAttachmentURL.Substring( nURLLength - nFileNameLength);
+					if(strURLTail.CompareTo( sFileName ) == 0){
+						strLink = strAttachmentURL;
 						break;
 					}							
 				}
@@ -2737,8 +2726,8 @@ namespace WSSConnector
 			userGroup.Url                               = m_Site + USER_SERVICE;
 
 			try{	
-				XmlNode      createdUser      = userGroup.GetAllUserCollectionFromWeb();
-				XmlNode      userNode         = createdUser.FirstChild;
+				XmlNode      allUsers      = userGroup.GetAllUserCollectionFromWeb();
+				XmlNode      userNode         = allUsers.FirstChild;
 
 				string userName;
 				string loginName;
@@ -2781,8 +2770,8 @@ namespace WSSConnector
 
 			try{
 			
-				XmlNode      createdUser      = userGroup.GetAllUserCollectionFromWeb();
-				XmlNode      userNode         = createdUser.FirstChild;
+				XmlNode      allUsers      = userGroup.GetAllUserCollectionFromWeb();
+				XmlNode      userNode         = allUsers.FirstChild;
 
 				foreach (XmlNode suNode in userNode){
 					if (suNode.Attributes["ID"].Value.CompareTo(strUserID) == 0) {
@@ -2833,8 +2822,7 @@ namespace WSSConnector
 
 						string Filter = LOOKUP_QRY_TEMPLATE.Replace("<<fieldname>>", strField);
 						Filter = Filter.Replace("<<fieldtype>>", "Text" );
-						string FValue = XMLInvalidCharReplace(strLookupVal);
-						Filter = Filter.Replace("<<fieldvalue>>", FValue );
+						Filter = Filter.Replace("<<fieldvalue>>", XMLInvalidCharReplace(strLookupVal) );
 						query.InnerXml = Filter;
 						
 						XmlNode retNode  = ecKGetListItems(strList, null, query, vFields, strRowLimit, queryOptions, "");
@@ -2847,8 +2835,7 @@ namespace WSSConnector
 								if(aRowNode.Attributes == null) continue;
 								if(strLookupVal == aRowNode.Attributes["ows_"+strField].Value)
 								{
-									string retValue = aRowNode.Attributes["ows_ID"].Value;
-									return retValue;
+									return aRowNode.Attributes["ows_ID"].Value;
 								}
 							}
 
@@ -2898,8 +2885,7 @@ namespace WSSConnector
 										if ( aRowNode.Attributes == null ) continue;
 										if(strLookupIdx == aRowNode.Attributes["ows_ID"].Value)
 										{
-											string retValue = aRowNode.Attributes["ows_"+strField].Value;
-											return retValue;
+											return aRowNode.Attributes["ows_"+strField].Value;
 										}
 									}
 								}
@@ -2923,7 +2909,7 @@ namespace WSSConnector
 		private string CreateCategoryFolders()
 		{
 			// WSS 3.0: create the folders based on the category fields of the mapping table
-			if((int)m_SiteVersion == (int)SPSiteVersion.V3 && m_wssObject.wssType != WSSBaseType.DiscussionForum)
+			if(m_SiteVersion == SPSiteVersion.V3 && m_wssObject.wssType != WSSBaseType.DiscussionForum)
 			{
 				if( m_FolderPath != null && m_FolderPath.Length > 0 ) 
 				{
@@ -2932,8 +2918,8 @@ namespace WSSConnector
 				else
 				{
 					string strReturn	= "";
-					string stringReturn	= "0x00000000";
-					string strStrRetCreateFolderWSSV3 = "0x8107090d"; // folder already existing skip to the next
+					string strSuccessCode	= "0x00000000";
+					string strFolderExistsCode = "0x8107090d"; // folder already existing skip to the next
 					int start			= 1;
 					int numLevel		= 1 ;
 
@@ -2999,7 +2985,7 @@ namespace WSSConnector
 								returnNode = m_ListService.UpdateListItems(m_wssObject.parentFolder, batchNode );
 									
 								strReturn = returnNode.InnerText;
-								if (strReturn.CompareTo(stringReturn) != 0 && strReturn.StartsWith(strStrRetCreateFolderWSSV3) == false) 
+								if (strReturn.CompareTo(strSuccessCode) != 0 && strReturn.StartsWith(strFolderExistsCode) == false) 
 								{	
 									throw new System.Exception(strReturn);
 								}
@@ -3094,15 +3080,15 @@ namespace WSSConnector
 
 				int nPos					= 0;
 				int bufferLength			= htmlBuffer.Length;
-				bool toboolean				= true;
+				bool bReturn				= true;
 
 				// change link type and replace attachment link..
 				if(m_bDoclibURL)
 				{
 					while ( nPos < bufferLength ) 
 					{
-						toboolean				= ReplaceEckAttachTagWithDoclibURL(ref htmlBuffer, "HTML" , destPreName, destSufName, ref nPos);
-						if ( !toboolean ) 
+						bReturn				= ReplaceEckAttachTagWithDoclibURL(ref htmlBuffer, "HTML" , destPreName, destSufName, ref nPos);
+						if ( !bReturn ) 
 						{
 							break;
 						}
@@ -3112,8 +3098,8 @@ namespace WSSConnector
 				else
 				{		
 					while ( nPos < bufferLength ) {
-						toboolean				= ReplaceEckAttachTag( ref htmlBuffer, "HTML", destPreName, destSufName, ref nPos);
-						if ( !toboolean ) {
+						bReturn				= ReplaceEckAttachTag( ref htmlBuffer, "HTML", destPreName, destSufName, ref nPos);
+						if ( !bReturn ) {
 							break;
 						}
 						bufferLength			= htmlBuffer.Length;
@@ -3123,8 +3109,8 @@ namespace WSSConnector
 				nPos					= 0;
 				bufferLength			= htmlBuffer.Length;
 				while ( nPos < bufferLength ) {
-					toboolean			= ReplaceEckDocLinkTag( ref htmlBuffer, ref nPos);
-					if ( !toboolean ) {
+					bReturn			= ReplaceEckDocLinkTag( ref htmlBuffer, ref nPos);
+					if ( !bReturn ) {
 						break;
 					}
 					bufferLength		= htmlBuffer.Length;
@@ -3138,8 +3124,8 @@ namespace WSSConnector
 
 			try{
 
-				XmlDocument strUpdateSend = new XmlDocument();
-				XmlElement batchNode = strUpdateSend.CreateElement("Batch");
+				XmlDocument batchDoc = new XmlDocument();
+				XmlElement batchNode = batchDoc.CreateElement("Batch");
 
 				batchNode.SetAttribute("OnError", "Continue");
 				batchNode.SetAttribute("ListVersion", "1");
@@ -3182,13 +3168,13 @@ namespace WSSConnector
 				//get read only fields before update list
 				System.Data.DataRow roFields =  GetReadOnlyFields();
 
-				XmlNode rs			   = m_ListService.UpdateListItems(this.m_CurrentListID , batchNode );
+				XmlNode rsNode			   = m_ListService.UpdateListItems(this.m_CurrentListID , batchNode );
 
-				XmlNode rs1            = rs.FirstChild ;
-				XmlNode rs2            = rs1.FirstChild ;
-				if ( rs2.InnerXml.CompareTo("0x00000000") != 0){
+				XmlNode methodNode            = rsNode.FirstChild ;
+				XmlNode rowNode            = methodNode.FirstChild ;
+				if ( rowNode.InnerXml.CompareTo("0x00000000") != 0){
 					// error
-					XmlNode xn_errorText    = rs2.NextSibling;
+					XmlNode xn_errorText    = rowNode.NextSibling;
 					throw new System.Exception(xn_errorText.InnerXml);
 				}
 
@@ -3223,17 +3209,13 @@ namespace WSSConnector
 
 		public IVersionHistoryCollection GetDocVersions(string sFileURL)
 		{
-			IVersionHistoryCollection vhCollection = null;
-
-			return vhCollection;
+			return null;
 
 		}
 
 		public IVersionHistoryCollection GetContentVersions(string colName)
 		{
-			IVersionHistoryCollection vhCollection = null;
-
-			return vhCollection;
+			return null;
 
 		}
 
@@ -3272,7 +3254,7 @@ namespace WSSConnector
 							{
 								int nIndex = strValueTemp.IndexOf( ";" );
 								string strValue = GetLookupValue( strDisplayName, strValueTemp.Substring( 0, nIndex ) );
-								listCollection.SetItem( strDisplayName, (Object)strValue );
+								listCollection.SetItem( strDisplayName, strValue );
 							}
 							else if ( listField.DataType == "User" )
 							{
@@ -3281,7 +3263,7 @@ namespace WSSConnector
 								if ( nIndex > 0 ) {
 									strValue = strValueTemp.Substring( nIndex + 1 );
 								}
-								listCollection.SetItem( strDisplayName, (Object)strValue );
+								listCollection.SetItem( strDisplayName, strValue );
 							}
 							else if ( listField.IsCalculated || listField.DataType == "Calculated" || listField.DataType == "Number" )
 							{
@@ -3290,7 +3272,7 @@ namespace WSSConnector
 								if ( nIndex > 0 ) {
 									strValue = strValueTemp.Substring( nIndex + 2 );
 								}
-								listCollection.SetItem( strDisplayName, (Object)strValue );
+								listCollection.SetItem( strDisplayName, strValue );
 							}
 							else if ( listField.DataType == "MultiChoice" )
 							{
@@ -3300,11 +3282,11 @@ namespace WSSConnector
 									strValue = strValue.Replace( ";#", ";" );
 									strValue = strValue.Substring( 1, strValue.Length - 2 );
 								}
-								listCollection.SetItem( strDisplayName, (Object)strValue );
+								listCollection.SetItem( strDisplayName, strValue );
 							}
 							else
 							{
-								listCollection.SetItem( strDisplayName, (Object)strValueTemp );
+								listCollection.SetItem( strDisplayName, strValueTemp );
 							}
 						}
 					}
@@ -3387,7 +3369,7 @@ namespace WSSConnector
 								{
 									int nPos = rowItemNode.Attributes[i].Value.IndexOf( ";" );
 									string strValue = GetLookupValue( strDisplayName, rowItemNode.Attributes[i].Value.Substring( 0, nPos ) );
-									listCollection.SetItem( strDisplayName, (Object)strValue );
+									listCollection.SetItem( strDisplayName, strValue );
 								}
 								else if ( listField.IsCalculated || listField.DataType == "Number" )
 								{
@@ -3396,11 +3378,11 @@ namespace WSSConnector
 									if ( nPos > 0 ) {
 										strValue = rowItemNode.Attributes[i].Value.Substring( nPos + 2 );
 									}
-									listCollection.SetItem( strDisplayName, (Object)strValue );
+									listCollection.SetItem( strDisplayName, strValue );
 								}
 								else
 								{
-									listCollection.SetItem( strDisplayName, (Object)rowItemNode.Attributes[i].Value );
+									listCollection.SetItem( strDisplayName, rowItemNode.Attributes[i].Value );
 								}
 							}
 						}
@@ -3615,7 +3597,7 @@ namespace WSSConnector
 				int nSeparator = strValue.IndexOf( ECK_DOC_LINK_VALUE_SEPARATOR );
 				if ( nSeparator > -1 )
 				{
-					strCaption = strValue.Substring( nSeparator + 2 );
+					strCaption = strValue.Substring( nSeparator + ECK_DOC_LINK_VALUE_SEPARATOR.Length );
 					strUNID = strValue.Substring( 0, strValue.Length - ( strCaption.Length + ECK_DOC_LINK_VALUE_SEPARATOR.Length ) );
 					bCaption = true;
 				}
@@ -3756,7 +3738,7 @@ namespace WSSConnector
 
 		public XmlNode ecKGetListItems( string listName, string viewName, XmlNode query, XmlNode viewFields, string rowLimit, XmlNode queryOptions, string webID )
 		{
-			if ( (int)m_SiteVersion == (int)SPSiteVersion.V2 )
+			if ( m_SiteVersion == SPSiteVersion.V2 )
 			{
 				kauai.Lists listService = new kauai.Lists();
 				listService.Url = m_ListService.Url;
@@ -3899,9 +3881,9 @@ namespace WSSConnector
 			return bV3 && bFolder && bNotDiscussion;
 		}
 
-		private bool IsRelated( string Folder_CTypeID, string contentType )
+		private bool IsRelated( string parentCTypeID, string contentTypeID )
 		{
-			return contentType.StartsWith( Folder_CTypeID );
+			return contentTypeID.StartsWith( parentCTypeID );
 		}
 
 		private void UpdateSystemAtributes( DataRow readOnlyFlds )
@@ -4105,15 +4087,15 @@ namespace WSSConnector
 					strCurrentSubFolder += m_wssObject.subFolder;
 				}				
 				strFolderPath	= ReplaceInvalidChars( strFolderPath );
-				strFolderPath	= strFolderPath.Replace( FORWARD_SLASH, BACKWARD_SLASH );
-				string[] arrFolderPath	= strFolderPath.Split( BACKWARD_SLASH );
+				strFolderPath	= strFolderPath.Replace( BACKSLASH, SLASH );
+				string[] arrFolderPath	= strFolderPath.Split( SLASH );
 				string strMethod		= string.Empty;
 				for( int i = 0; i < arrFolderPath.Length; i ++ ) 
 				{
 					if( !string.IsNullOrEmpty( arrFolderPath[i] )) 
 					{						
 						if( strCurrentSubFolder != string.Empty )
-							strCurrentSubFolder += BACKWARD_SLASH;
+							strCurrentSubFolder += SLASH;
 						strCurrentSubFolder	+= arrFolderPath[i];
 						strMethod += "<Method ID=\"" + (i+1) + "\" Cmd=\"New\"><Field Name=\"ID\">New</Field><Field Name=\"FSObjType\">1</Field><Field Name=\"BaseName\">" + System.Security.SecurityElement.Escape( strCurrentSubFolder ) + "</Field></Method>";
 					}
@@ -4172,8 +4154,8 @@ namespace WSSConnector
 						if( strValue.Length > 0 ) 
 						{
 							strValue = ReplaceInvalidChars(strValue);
-							strValue = strValue.Replace( FORWARD_SLASH , REPLACEMENT_CHAR);
-							strValue = strValue.Replace( BACKWARD_SLASH , REPLACEMENT_CHAR);
+							strValue = strValue.Replace( BACKSLASH , REPLACEMENT_CHAR);
+							strValue = strValue.Replace( SLASH , REPLACEMENT_CHAR);
 						}
 						m_arrCategory[nLevel]		= strValue;
 					}
