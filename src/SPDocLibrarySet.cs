@@ -159,12 +159,10 @@ namespace WSSConnector {
 						for (int i = 0; i < rolesDef.Length; i++) {
 							if (rolesDef[i] != null) {
 								string permLevelName =  "PERM__" + rolesDef[i];
-								string columnName = permLevelName;
 								string dataType = "Text";
 								bool primaryKey = false;
-								string displayName = permLevelName;
 								//need to add additional fields to the field collection otherwise the table will have mismatch # of columns.
-								SPListField newField = new SPListField( columnName, displayName, dataType, allowNull, primaryKey, readOnlyField, multiLines );
+								SPListField newField = new SPListField( permLevelName, permLevelName, dataType, allowNull, primaryKey, readOnlyField, multiLines );
 								newField.Classification = FieldClassification.SecurityType;
 								m_ListFieldCollection.SetItem( newField );
 								m_nLogicalFieldCount++;
@@ -199,18 +197,16 @@ namespace WSSConnector {
 						multiLines = false;
 					}
 
-					string tmpValue;
 					switch (currentColumn) {	// handle non-updateable fields exceptions
 						case "Modified": 	// skip
 						case "Created": 		// skip
 							continue;
 						case ECK_DOCLIB_NOTES_BODY: 
-							tmpValue = "0";
 							SPListField listField = new SPListField(currentColumn, displayName, dataType, allowNull, primaryKey, readOnlyField, multiLines);
 							if (resultType.Length>0) {
 								listField.IsCalculated= true;
 							}
-							listField.Value = tmpValue;
+							listField.Value = "0";
 							listField.ValueSet       = true;
 							listField.Classification = FieldClassification.AttachmentType;
 							m_ListFieldCollection.SetItem(listField);
@@ -279,8 +275,7 @@ namespace WSSConnector {
 					m_bUseOM = true;
 				}
 				catch (System.Exception excOMDoc) {
-					String pos = excOMDoc.Message;
-					System.Console.WriteLine (pos);
+					System.Console.WriteLine (excOMDoc.Message);
 					m_bUseOM = false;
 				}
 				
@@ -304,13 +299,13 @@ namespace WSSConnector {
 			//read ItemSecurityMethodRegKey
 			try {
 				ItemSecurityMethodRegKey = Registry.LocalMachine.OpenSubKey("SOFTWARE\\ZALMEZO Technology, Inc.\\ecKnowledge\\Server\\WSSOptions");
-				m_nItemSecurityMethod = (int)ItemSecurityMethodRegKey.GetValue("ItemSecurityMethod", 2);
+				m_nItemSecurityMethod = (int)ItemSecurityMethodRegKey.GetValue("ItemSecurityMethod", (int)eckSecMethodType.m_UseGiven);
 			}
 			catch (System.Exception) {
-				m_nItemSecurityMethod = 2;
+				m_nItemSecurityMethod = (int)eckSecMethodType.m_UseGiven;
 			}
-			if (m_nItemSecurityMethod < 0 || m_nItemSecurityMethod > 2) {
-				m_nItemSecurityMethod = 2;
+			if (m_nItemSecurityMethod < (int)eckSecMethodType.m_NoUnique || m_nItemSecurityMethod > (int)eckSecMethodType.m_UseGiven) {
+				m_nItemSecurityMethod = (int)eckSecMethodType.m_UseGiven;
 			}
 
 			m_CheckInComments = "";
@@ -420,8 +415,7 @@ namespace WSSConnector {
 		/// </summary>
 		/// <returns>XmlNode</returns>
 		public object FetchNextItem(){
-			System.Xml.XmlNode tmpNode = null;
-			tmpNode = null;
+			System.Xml.XmlNode itemNode = null;
 
 			XmlNode currNodeList = m_NodeListItems;
 			try {
@@ -435,17 +429,17 @@ namespace WSSConnector {
 						string contentType;
 						string ctypeID;
 						while (m_CurrentIndex < m_Max) {
-							tmpNode = currNodeList.ChildNodes[m_CurrentIndex];
-							if (tmpNode.NodeType != XmlNodeType.Whitespace) {
+							itemNode = currNodeList.ChildNodes[m_CurrentIndex];
+							if (itemNode.NodeType != XmlNodeType.Whitespace) {
 								if (m_SiteVersion == SPSiteVersion.V3) {
-									contentType = tmpNode.Attributes[ "ows_ContentType" ].Value;
+									contentType = itemNode.Attributes[ "ows_ContentType" ].Value;
 									if (contentType == "Folder") {
 										m_CurrentIndex+=1;
 										continue;
 									}
 								}
 								if (m_wssObject.isContentType) {
-									ctypeID = tmpNode.Attributes["ows_ContentTypeId"].Value;
+									ctypeID = itemNode.Attributes["ows_ContentTypeId"].Value;
 									if (ctypeID != m_wssObject.contentTypeID) {
 										m_CurrentIndex+=1;
 										continue;
@@ -455,7 +449,7 @@ namespace WSSConnector {
 							}
 
 
-							if (tmpNode.NodeType != XmlNodeType.Whitespace) {
+							if (itemNode.NodeType != XmlNodeType.Whitespace) {
 								break;
 							}
 							m_CurrentIndex+=1;
@@ -470,19 +464,19 @@ namespace WSSConnector {
 					ListFieldCollection listFC = this.ListFieldCollectionMember;
 					listFC.ClearValues();
 					string tmpCurrentID="";
-					if (tmpNode != null && tmpNode.Attributes != null) {
+					if (itemNode != null && itemNode.Attributes != null) {
 						for (int i = 0; i < listFC.GetItemCount(); i++) {
 							ISPListField listFCItem = listFC.GetItem(i);
 							string xmlColumn = string.Empty;
 							string mappingColumn = string.Empty;
 						
-							if (tmpNode.Attributes["ows_" + listFCItem.InternalName] != null) {
+							if (itemNode.Attributes["ows_" + listFCItem.InternalName] != null) {
 								xmlColumn = "ows_" + listFCItem.InternalName;
 								mappingColumn = listFCItem.DisplayName;
 							}
 
 							if (mappingColumn.CompareTo(ECK_DOCLIB_ID) == 0) {
-								tmpCurrentID=tmpNode.Attributes[xmlColumn].Value;
+								tmpCurrentID=itemNode.Attributes[xmlColumn].Value;
 							}
 
 							if (m_SiteVersion == SPSiteVersion.V3 && listFCItem.IsMapped && listFCItem.InternalName.StartsWith("PERM__")) {
@@ -494,7 +488,7 @@ namespace WSSConnector {
 								this.m_ecKWSSPluginSrvc.Url = m_Site + ECK_V3DOC_SERVICE;
 
 								string webFullUrl = m_Site + "/default.aspx";
-								string docId = (tmpNode.Attributes["ows_ID"] == null)? tmpCurrentID: tmpNode.Attributes["ows_ID"].Value;
+								string docId = (itemNode.Attributes["ows_ID"] == null)? tmpCurrentID: itemNode.Attributes["ows_ID"].Value;
 								string userNames = this.m_ecKWSSPluginSrvc.GetRoleDefinitionUsers(webFullUrl, this.m_wssObject.listName,
 									Convert.ToInt32(docId), strRole);
 								listFC.SetItem(listFCItem.InternalName, userNames);
@@ -502,32 +496,32 @@ namespace WSSConnector {
 
 							if (mappingColumn!="" && listFCItem.InternalName != "Created" && listFCItem.InternalName != "Modified" ) {
 								if (listFCItem.DataType == "User" && listFCItem.IsMapped ) {
-									int nSemiColon = tmpNode.Attributes[xmlColumn].Value.IndexOf(";");
-									string userName = this.GetUserNameFromCollection(tmpNode.Attributes[xmlColumn].Value.Substring(0,nSemiColon));
+									int nSemiColon = itemNode.Attributes[xmlColumn].Value.IndexOf(";");
+									string userName = this.GetUserNameFromCollection(itemNode.Attributes[xmlColumn].Value.Substring(0,nSemiColon));
 									listFC.SetItem(mappingColumn, userName);
 								}
 								else if (listFCItem.InternalName == ECK_DOCLIB_CREATE_DT || listFCItem.InternalName == ECK_DOCLIB_MODIFIED_DT) {
 
-									int nPound = tmpNode.Attributes[xmlColumn].Value.IndexOf ( "#" );
+									int nPound = itemNode.Attributes[xmlColumn].Value.IndexOf ( "#" );
 
-									string dateTimeString = tmpNode.Attributes[xmlColumn].Value.Substring(nPound +1);
+									string dateTimeString = itemNode.Attributes[xmlColumn].Value.Substring(nPound +1);
 									listFC.SetItem(mappingColumn, dateTimeString);
 								}
 								else if (listFCItem.DataType == "Lookup" && !listFCItem.FromBaseType && !listFCItem.ReadOnly) {
-									int nSemiColon = tmpNode.Attributes[xmlColumn].Value.IndexOf(";");
-									string fValue = this.GetLookupValue(mappingColumn, tmpNode.Attributes[xmlColumn].Value.Substring(0,nSemiColon));
+									int nSemiColon = itemNode.Attributes[xmlColumn].Value.IndexOf(";");
+									string fValue = this.GetLookupValue(mappingColumn, itemNode.Attributes[xmlColumn].Value.Substring(0,nSemiColon));
 									listFC.SetItem(mappingColumn, fValue);
 								}
 								else if (listFCItem.DataType == "Calculated" || listFCItem.IsCalculated) {
 									string retVal = "";
-									int nPoundSemiColon = tmpNode.Attributes[xmlColumn].Value.IndexOf ( ";#" );
+									int nPoundSemiColon = itemNode.Attributes[xmlColumn].Value.IndexOf ( ";#" );
 									if (nPoundSemiColon > 0) {
-										retVal = tmpNode.Attributes[xmlColumn].Value.Substring(nPoundSemiColon+2);
+										retVal = itemNode.Attributes[xmlColumn].Value.Substring(nPoundSemiColon+2);
 									}
 									listFC.SetItem(mappingColumn, retVal);
 								}
 								else if (listFCItem.DataType=="MultiChoice") {
-									string retValue = tmpNode.Attributes[xmlColumn].Value.ToString();
+									string retValue = itemNode.Attributes[xmlColumn].Value.ToString();
 									int nSemiColon = retValue.IndexOf(";#");
 									if (nSemiColon > -1) {
 										retValue = retValue.Replace(";#",";");
@@ -536,7 +530,7 @@ namespace WSSConnector {
 									listFC.SetItem(mappingColumn, retValue);
 								}
 								else if (mappingColumn == ECK_DOCLIB_NAME) {
-									string retValue = tmpNode.Attributes[xmlColumn].Value.ToString();
+									string retValue = itemNode.Attributes[xmlColumn].Value.ToString();
 									int nSemiColon = retValue.IndexOf(";#");
 									if (nSemiColon > 0) {
 										retValue = retValue.Substring(nSemiColon + 2);
@@ -551,10 +545,10 @@ namespace WSSConnector {
 									listFC.SetItem(mappingColumn, retValue);
 								}
 								else if (mappingColumn == FIELD_FOLDERPATH) {
-									string retValue = tmpNode.Attributes[xmlColumn].Value.ToString();
-									int position = tmpNode.Attributes[xmlColumn].Value.IndexOf("#");
+									string retValue = itemNode.Attributes[xmlColumn].Value.ToString();
+									int position = itemNode.Attributes[xmlColumn].Value.IndexOf("#");
 									if (position > -1) { // there is a "1#" in front in SP V3
-										retValue = tmpNode.Attributes[xmlColumn].Value.Substring(position+1);
+										retValue = itemNode.Attributes[xmlColumn].Value.Substring(position+1);
 									}
 									string rootFolder = m_wssObject.parentFolder;
 									position = retValue.IndexOf(rootFolder);
@@ -564,7 +558,7 @@ namespace WSSConnector {
 									listFC.SetItem(mappingColumn, retValue);
 								}
 								else if (mappingColumn=="Check In Comment") {
-									string retValue = tmpNode.Attributes[xmlColumn].Value.ToString();
+									string retValue = itemNode.Attributes[xmlColumn].Value.ToString();
 									int nSemiColon = retValue.IndexOf(";#");
 									if (nSemiColon > 0) {
 										retValue = retValue.Substring(nSemiColon + 2);
@@ -572,7 +566,7 @@ namespace WSSConnector {
 									listFC.SetItem(mappingColumn, retValue);
 								}
 								else if (listFCItem.DataType == "Number") {
-									string retValue = tmpNode.Attributes[xmlColumn].Value.ToString();
+									string retValue = itemNode.Attributes[xmlColumn].Value.ToString();
 									int position = retValue.IndexOf(";#");
 									if (position > 0) {
 										retValue = retValue.Substring(position + 2);
@@ -581,10 +575,10 @@ namespace WSSConnector {
 									listFC.SetItem(mappingColumn, retValue);
 								}
 								else {
-									listFC.SetItem(mappingColumn, tmpNode.Attributes[xmlColumn].Value);
+									listFC.SetItem(mappingColumn, itemNode.Attributes[xmlColumn].Value);
 								}
 								if (xmlColumn.CompareTo(ECK_DOCLIB_ID) == 0) {
-									tmpCurrentID =tmpNode.Attributes[xmlColumn].Value;
+									tmpCurrentID =itemNode.Attributes[xmlColumn].Value;
 								}
 
 							}
@@ -603,7 +597,7 @@ namespace WSSConnector {
 				System.Console.WriteLine (m_ErrorMessage);
 				return null;
 			}
-			return tmpNode;
+			return itemNode;
 		}
 
 		private void SetPermissionLevelFields(ListFieldCollection listFC) {
@@ -762,7 +756,7 @@ namespace WSSConnector {
 								folder = ECK_NO_CATEGORY;
 							}
 							if (folderPath != string.Empty) {
-								folderPath += BACKWARD_SLASH;
+								folderPath += SLASH;
 							}
 
 							folderPath += folder;
@@ -820,11 +814,11 @@ namespace WSSConnector {
 							ISPListField sysField = m_ListFieldCollection.GetItemByInternalName(ECK_DOCLIB_AUTHOR);
 							string updAuthor = (sysField == null ? "" : sysField.Value.ToString());
 							sysField = m_ListFieldCollection.GetItemByInternalName(ECK_DOCLIB_CREATE_DT);
-							DateTime updCreated = Convert.ToDateTime(sysField == null ? (object)DateTime.Now : sysField.Value).ToUniversalTime();
+							DateTime updCreated = Convert.ToDateTime(sysField == null ? DateTime.Now : sysField.Value).ToUniversalTime();
 							sysField = m_ListFieldCollection.GetItemByInternalName(ECK_DOCLIB_EDITOR);
 							string updEditor = (sysField == null ? "" : sysField.Value.ToString());
 							sysField = m_ListFieldCollection.GetItemByInternalName(ECK_DOCLIB_MODIFIED_DT);
-							DateTime updModified = Convert.ToDateTime(sysField == null ? (object)DateTime.Now : sysField.Value).ToUniversalTime();
+							DateTime updModified = Convert.ToDateTime(sysField == null ? DateTime.Now : sysField.Value).ToUniversalTime();
 
 							kauaiDocUpload.WSSDocService updateService = new kauaiDocUpload.WSSDocService();
 							updateService.Credentials = m_UserCredential;
@@ -987,7 +981,6 @@ namespace WSSConnector {
 						tmpFileName = FromFileName.Substring((slashPos > fwSlashPos ? slashPos : fwSlashPos) + 1);
 					}					
 				}
-				string filePrefix = "";
 				string fileSuffix = "";
 				m_bVirtualAttachment = bVirtualAttach;
 				ISPListField tmpField;
@@ -1002,11 +995,11 @@ namespace WSSConnector {
 
                 tmpField = m_ListFieldCollection.GetItemByInternalName(ECK_DOCLIB_CREATE_DT);
                 tmpValue = (tmpField == null ? tmpField : tmpField.Value);
-				DateTime fCreated = (Convert.ToDateTime(tmpValue== null? DateTime.Now: ((ISPListField)tmpField).Value)).ToUniversalTime();
+				DateTime fCreated = (Convert.ToDateTime(tmpValue== null? DateTime.Now: tmpField.Value)).ToUniversalTime();
 
                 tmpField = m_ListFieldCollection.GetItemByInternalName(ECK_DOCLIB_MODIFIED_DT);
                 tmpValue = (tmpField == null ? tmpField : tmpField.Value);
-				DateTime fModified = (Convert.ToDateTime(tmpValue == null ? DateTime.Now : ((ISPListField)tmpField).Value)).ToUniversalTime();
+				DateTime fModified = (Convert.ToDateTime(tmpValue == null ? DateTime.Now : tmpField.Value)).ToUniversalTime();
 
                 tmpField = m_ListFieldCollection.GetItemByInternalName(ECK_DOCLIB_COMPUTED) ;
                 tmpValue = (tmpField == null ? tmpField : tmpField.Value);
@@ -1014,7 +1007,7 @@ namespace WSSConnector {
 				string fXMLParameter="";
 				GetFieldListString(ref fXMLParameter);
 
-				string NoteField = "";
+				string filePrefix = "";
 				string fileNameExt = "";
 				string destDir = "";
 				/*
@@ -1022,20 +1015,20 @@ namespace WSSConnector {
 				 * the file name
 				 */
 				if (defFileName.Length > 0) {
-					int andPos = defFileName.IndexOf("<<file>>");
-					if (andPos != -1) {
-						NoteField = defFileName.Substring(0, andPos);
-						fileSuffix = defFileName.Substring(andPos + "<<file>>".Length);
+					int placeholderPos = defFileName.IndexOf("<<file>>");
+					if (placeholderPos != -1) {
+						filePrefix = defFileName.Substring(0, placeholderPos);
+						fileSuffix = defFileName.Substring(placeholderPos + "<<file>>".Length);
 						// there might be more than one space, trim the function will remove all
-						NoteField = NoteField.TrimStart(' ');
+						filePrefix = filePrefix.TrimStart(' ');
 						// replace illegal chars
 						for (int i = 0; i < arInvalidChars.Length; i++) {
-							NoteField = NoteField.Replace(arInvalidChars[i], REPLACEMENT_CHAR);
+							filePrefix = filePrefix.Replace(arInvalidChars[i], REPLACEMENT_CHAR);
 							fileSuffix = fileSuffix.Replace(arInvalidChars[i], REPLACEMENT_CHAR);
 						}
 					}
 
-					int backSlashPos = FromFileName.LastIndexOf(FORWARD_SLASH);
+					int backSlashPos = FromFileName.LastIndexOf(BACKSLASH);
 					if (backSlashPos >= 0) {
 						// there's folder path before the file
 						destDir = FromFileName.Substring(0, backSlashPos);
@@ -1093,7 +1086,7 @@ namespace WSSConnector {
 					
 						while(nCurPos < nStrLength)
 						{
-							bRetVal = ReplaceEckAttachTag(ref strNewText, strFileType, NoteField, fileSuffix, ref nCurPos);
+							bRetVal = ReplaceEckAttachTag(ref strNewText, strFileType, filePrefix, fileSuffix, ref nCurPos);
 							if(bRetVal == false)
 								break;
 							nStrLength = strNewText.Length;
@@ -1202,11 +1195,11 @@ namespace WSSConnector {
 
 				tmpField = m_ListFieldCollection.GetItemByInternalName(ECK_DOCLIB_CREATE_DT);
 				tmpValue = (tmpField == null ? tmpField : tmpField.Value);
-				DateTime fCreated = (Convert.ToDateTime(tmpValue == null ? DateTime.Now : ((ISPListField)tmpField).Value)).ToUniversalTime();
+				DateTime fCreated = (Convert.ToDateTime(tmpValue == null ? DateTime.Now : tmpField.Value)).ToUniversalTime();
 
 				tmpField = m_ListFieldCollection.GetItemByInternalName(ECK_DOCLIB_MODIFIED_DT);
 				tmpValue = (tmpField == null ? tmpField : tmpField.Value);
-				DateTime fModified = (Convert.ToDateTime(tmpValue == null ? DateTime.Now : ((ISPListField)tmpField).Value)).ToUniversalTime();
+				DateTime fModified = (Convert.ToDateTime(tmpValue == null ? DateTime.Now : tmpField.Value)).ToUniversalTime();
 
 				string fXMLParameter="";
 				GetFieldListString(ref fXMLParameter);
@@ -1267,9 +1260,9 @@ namespace WSSConnector {
 		private Int64 GetFieldListString(ref string xmlString)
 		{
 			Int64 returnValue = 0;
-			string s1;           
+			string fieldXml;           
 			DateTime d1 = DateTime.Now;
-			string ddValue = "";
+			string fieldValue = "";
 			for (int i = 1; i < this.m_arrCategory.Count; i++) {
 				m_arrCategory[i] = ECK_NOT_MAPPED;	//reset value so when run, if previous item has value and current doesn't, won't 
 				//save anything.
@@ -1318,8 +1311,8 @@ namespace WSSConnector {
 					}
 
 					if (currentFieldInfo.ColumnName == ECK_DOCLIB_NOTES_BODY) {
-						ddValue = "0";	//always hardcode this field to zero
-						currentFieldInfo.Value = ddValue;
+						fieldValue = "0";	//always hardcode this field to zero
+						currentFieldInfo.Value = fieldValue;
 						currentFieldInfo.ValueSet = true;
 					}
 
@@ -1335,7 +1328,7 @@ namespace WSSConnector {
 								&& currentFieldInfo.ColumnName != FIELD_FOLDERPATH
 								)) // don't update system fields
 							{
-								string warpedColumnName = currentFieldInfo.InternalName;
+								string decodedColumnName = currentFieldInfo.InternalName;
 								int underStrokeX00 = currentFieldInfo.InternalName.IndexOf( "_x00" );
 								while (underStrokeX00 >= 0) {
 									string subStringX00 = currentFieldInfo.InternalName.Substring(underStrokeX00, 7);
@@ -1344,85 +1337,85 @@ namespace WSSConnector {
 											int hexInt = Convert.ToInt32(subStringX00.Substring(4, 2), 16);
 											char newChar = Convert.ToChar(hexInt);
 											string replaceCharString = new string(newChar, 1);
-											warpedColumnName = warpedColumnName.Replace(subStringX00, replaceCharString);
+											decodedColumnName = decodedColumnName.Replace(subStringX00, replaceCharString);
 										}
 										catch {}
 									}
 									underStrokeX00 = currentFieldInfo.InternalName.IndexOf( "_x00", underStrokeX00 + 7);
 								}
 
-								s1 = FIELD_TEMPLATE.Replace("<<fieldname>>", HttpUtility.HtmlEncode(warpedColumnName).Replace("'","&apos;") );
+								fieldXml = FIELD_TEMPLATE.Replace("<<fieldname>>", HttpUtility.HtmlEncode(decodedColumnName).Replace("'","&apos;") );
 								if (currentFieldInfo.Value == null ) {
-									ddValue = "";	//since null value may fail query
+									fieldValue = "";	//since null value may fail query
 									if (currentFieldInfo.ColumnName == ECK_DOCLIB_NOTES_BODY) {
-										ddValue = "0";	//always hardcode this field to zero
-										currentFieldInfo.Value = ddValue;
+										fieldValue = "0";	//always hardcode this field to zero
+										currentFieldInfo.Value = fieldValue;
 										currentFieldInfo.ValueSet = true;
 									}
 								}
 								else {
 									if ( currentFieldInfo.Value.GetType().IsInstanceOfType(d1)) {
-										ddValue = ((DateTime) currentFieldInfo.Value).ToString("s");
-										ddValue = ddValue.Replace("T", " ");
+										fieldValue = ((DateTime) currentFieldInfo.Value).ToString("s");
+										fieldValue = fieldValue.Replace("T", " ");
 									}
 									else {
 										if (currentFieldInfo.DataType.CompareTo("User") == 0 ) {
-											ddValue = GetUserID(currentFieldInfo.Value.ToString());
-											if (ddValue.Length == 0 ) {	// if not found, skip this field
+											fieldValue = GetUserID(currentFieldInfo.Value.ToString());
+											if (fieldValue.Length == 0 ) {	// if not found, skip this field
 												continue;
 											}													
 										}
 										else if (currentFieldInfo.DataType.CompareTo("Lookup") == 0) {
 											//lookup column need to map to index
-											ddValue = GetLookupIndex(currentFieldInfo.ColumnName, currentFieldInfo.Value.ToString());
-											if (ddValue.Length == 0) {	// if not found, skip this field
+											fieldValue = GetLookupIndex(currentFieldInfo.ColumnName, currentFieldInfo.Value.ToString());
+											if (fieldValue.Length == 0) {	// if not found, skip this field
 												System.Console.WriteLine("The value '{0}' specified for field '{1}' could not be found on the lookup target", currentFieldInfo.Value, currentFieldInfo.DisplayName);
 												continue;
 											}
 										}
 										else if (currentFieldInfo.DataType.CompareTo("MultiChoice") == 0) {
-											ddValue = HttpUtility.HtmlEncode(currentFieldInfo.Value.ToString().Replace(";",";#"));
-											if (ddValue.Length == 0) {
+											fieldValue = HttpUtility.HtmlEncode(currentFieldInfo.Value.ToString().Replace(";",";#"));
+											if (fieldValue.Length == 0) {
 												continue;	// skip over multiChoice when blank.
 											}
-											if (ddValue.IndexOf(";#") > -1) {	//must have more than one
-												ddValue = ";#" + ddValue + ";#";
+											if (fieldValue.IndexOf(";#") > -1) {	//must have more than one
+												fieldValue = ";#" + fieldValue + ";#";
 											}
 										}
 										// must exclude boolean field from the following "else"								
 										else if (currentFieldInfo.DataType.CompareTo("Boolean") == 0 ) {
 											if (currentFieldInfo.Value.ToString().Length > 0 && currentFieldInfo.Value.ToString() != "0" ) {
-												ddValue = "-1";
+												fieldValue = "-1";
 											} 
 											else {
-												ddValue = "0";
+												fieldValue = "0";
 											}
 										}
 										else {
-											ddValue = currentFieldInfo.Value.ToString();
+											fieldValue = currentFieldInfo.Value.ToString();
 
 											if (m_bVirtualAttachment && currentFieldInfo.ColumnName == ECK_DOCLIB_NOTES_BODY)
-												ddValue = "1";
+												fieldValue = "1";
 
-											for (int j=0; j<(int)32; j++) {
+											for (int j=0; j<32; j++) {
 												if (j!=9 && j!=10 && j!=13) {
 													//we excempt 9-TAB, 10-new line, 13 carraige return
-													ddValue = ddValue.Replace((char) j, ' ');
+													fieldValue = fieldValue.Replace((char) j, ' ');
 												}
 											}
-											ddValue = HttpUtility.HtmlEncode(ddValue);
+											fieldValue = HttpUtility.HtmlEncode(fieldValue);
 										}
 									}
 								}
 								if (currentFieldInfo.DataType.CompareTo( "DateTime" ) == 0 ) {
-									s1 = s1.Replace("<<fieldtype>>","datetime");
+									fieldXml = fieldXml.Replace("<<fieldtype>>","datetime");
 								}
 								else {
-									s1 = s1.Replace("<<fieldtype>>","text");
+									fieldXml = fieldXml.Replace("<<fieldtype>>","text");
 								}
 
-								s1 = s1.Replace("<<value>>", ddValue);
-								xmlString = xmlString + s1;
+								fieldXml = fieldXml.Replace("<<value>>", fieldValue);
+								xmlString = xmlString + fieldXml;
 							}
 					}
 				}
@@ -1577,8 +1570,7 @@ namespace WSSConnector {
 					m_NodeUserCollection  = GetAllUserCollectionFromWeb();
 				}
 				if (m_NodeUserCollection != null) {
-					XmlNode listNode = m_NodeUserCollection;
-				XmlNode userCollection = listNode.FirstChild;    // now at <User>
+				XmlNode userCollection = m_NodeUserCollection.FirstChild;    // now at <User>
 					foreach (XmlNode userCollNode in  userCollection) {
 						if (userCollNode.Attributes[ECK_DOCLIB_ID].Value.CompareTo(strUserID) == 0) {
 							retValue = userCollNode.Attributes[ECK_DOCLIB_NAME].Value;
@@ -1769,10 +1761,10 @@ namespace WSSConnector {
 
 
 				if (defFileName.Length > 0) {
-					int andPos = defFileName.IndexOf("<<file>>");
-					if (andPos != -1) {
-						parentAttachmentName = defFileName.Substring(0, andPos);
-						suffix = defFileName.Substring(andPos + "<<file>>".Length);
+					int placeholderPos = defFileName.IndexOf("<<file>>");
+					if (placeholderPos != -1) {
+						parentAttachmentName = defFileName.Substring(0, placeholderPos);
+						suffix = defFileName.Substring(placeholderPos + "<<file>>".Length);
 						// there might be more than one space, trim the function will remove all
 						parentAttachmentName = parentAttachmentName.TrimStart(' ');
 						// replace illegal chars
@@ -1796,14 +1788,14 @@ namespace WSSConnector {
 
 				StartPos = 0;
 				StrLength = htmlBuffer.Length;
-				string tmpFileName;
+				string fileType;
 
-				string tmpString = HttpUtility.HtmlEncode(htmlFile);
-				int position = tmpString.LastIndexOf(".");
-				tmpFileName = tmpString.Substring(position + 1);
+				string encodedFileName = HttpUtility.HtmlEncode(htmlFile);
+				int position = encodedFileName.LastIndexOf(".");
+				fileType = encodedFileName.Substring(position + 1);
 				while(StartPos < StrLength)
 				{
-					bReplace = this.ReplaceEckDocLinkTag(ref htmlBuffer, tmpFileName, ref StartPos);
+					bReplace = this.ReplaceEckDocLinkTag(ref htmlBuffer, fileType, ref StartPos);
 					if(bReplace == false)
 						break;
 					StrLength = htmlBuffer.Length;
@@ -1816,13 +1808,13 @@ namespace WSSConnector {
 			}
 
 			try {
-				XmlDocument doc99 = new XmlDocument();
-				XmlElement newNode99 = doc99.CreateElement("Batch");
-				newNode99.SetAttribute("OnError", "Continue");
-				newNode99.SetAttribute("ListVersion", "1");
+				XmlDocument batchDoc = new XmlDocument();
+				XmlElement batchNode = batchDoc.CreateElement("Batch");
+				batchNode.SetAttribute("OnError", "Continue");
+				batchNode.SetAttribute("ListVersion", "1");
 				//Process the mapped fields to the list.
-				string colValue = this.m_ListFieldCollection.GetItem(colName).InternalName;
-				toWriteContent = XML_ATTR_TEMPLATE.Replace("<<fieldname>>",colValue);
+				string colInternalName = this.m_ListFieldCollection.GetItem(colName).InternalName;
+				toWriteContent = XML_ATTR_TEMPLATE.Replace("<<fieldname>>",colInternalName);
 			
 				try {
 					toWriteContent = toWriteContent.Replace("<<Attr>>", "RichText = \"TRUE\"");
@@ -1847,14 +1839,14 @@ namespace WSSConnector {
 				string fieldList = docIDValue + toWriteContent;
 				fieldList = this.XML_OP_TEMPLATE.Replace("<<fieldlist>>", fieldList);
 				fieldList = fieldList.Replace(OP_CODE, UPDATE);
-				newNode99.InnerXml = fieldList;
+				batchNode.InnerXml = fieldList;
 				//save built-in readonly fields before updating list item, when check in, doc editor and doc modified will be incremented
 				DataRow readOnlyFields  = null;
 				readOnlyFields = this.GetReadOnlyFields();
 				
-				XmlNode rightPnode = m_ListService.UpdateListItems(m_CurrentListID, newNode99);
+				XmlNode updateReply = m_ListService.UpdateListItems(m_CurrentListID, batchNode);
 			
-				XmlNode batchp = rightPnode.FirstChild;    // now at result node
+				XmlNode batchp = updateReply.FirstChild;    // now at result node
 				XmlNode resultp = batchp.FirstChild;
 				if (resultp.InnerXml.CompareTo("0x00000000")!=0) {
 					XmlNode errorNodep	= resultp.NextSibling;
@@ -1936,20 +1928,19 @@ namespace WSSConnector {
 						this.m_NodeUserCollection = this.GetAllUserCollectionFromWeb();
 					}
 					if (this.m_NodeUserCollection != null) {
-						XmlNode UserCollNode = this.m_NodeUserCollection;
-						XmlNode sectorRoot = UserCollNode.FirstChild;    // now at <User>
+						XmlNode userCollection = this.m_NodeUserCollection.FirstChild;    // now at <User>
 
-						foreach (XmlNode sectorNode in sectorRoot) {
+						foreach (XmlNode userCollNode in userCollection) {
 							string loginName = string.Empty;
-							loginName=sectorNode.Attributes["LoginName"].Value.ToUpper();
+							loginName=userCollNode.Attributes["LoginName"].Value.ToUpper();
 							loginName= loginName.Substring(loginName.IndexOf("\\")+1).ToUpper();
-							if (sectorNode.Attributes[ECK_DOCLIB_NAME].Value.ToUpper().CompareTo(authorName.ToUpper()) == 0 || 
+							if (userCollNode.Attributes[ECK_DOCLIB_NAME].Value.ToUpper().CompareTo(authorName.ToUpper()) == 0 || 
 								loginName.CompareTo(authorName.ToUpper()) == 0) {
-								authorName = sectorNode.Attributes[ECK_DOCLIB_NAME].Value;
+								authorName = userCollNode.Attributes[ECK_DOCLIB_NAME].Value;
 							}
-							else if (sectorNode.Attributes[ECK_DOCLIB_NAME].Value.ToUpper().CompareTo(editorName.ToUpper()) == 0 ||
+							else if (userCollNode.Attributes[ECK_DOCLIB_NAME].Value.ToUpper().CompareTo(editorName.ToUpper()) == 0 ||
 								loginName.CompareTo(editorName.ToUpper()) == 0) {
-								editorName = sectorNode.Attributes[ECK_DOCLIB_NAME].Value;
+								editorName = userCollNode.Attributes[ECK_DOCLIB_NAME].Value;
 							}
 						}
 					}
@@ -2050,10 +2041,10 @@ namespace WSSConnector {
 				}
 				#endregion
 
-				string tmpX509Formatted = m_Site.Substring(m_Site.IndexOf("//") + 2); // strip off "http://"
+				string sitePath = m_Site.Substring(m_Site.IndexOf("//") + 2); // strip off "http://"
 				// strip out the host and port part
-				tmpX509Formatted = (tmpX509Formatted.IndexOf("/") >= 0? tmpX509Formatted.Substring(tmpX509Formatted.IndexOf("/") +1) + "/": ""); // if this is a virtual dir
-				m_CurrentFileName = tmpX509Formatted + destFolderName + "/" + destFileName;
+				sitePath = (sitePath.IndexOf("/") >= 0? sitePath.Substring(sitePath.IndexOf("/") +1) + "/": ""); // if this is a virtual dir
+				m_CurrentFileName = sitePath + destFolderName + "/" + destFileName;
 				m_CurrentItemID = QueryCurrentDocID();
 
 				if (this.m_SiteVersion == SPSiteVersion.V3) {
@@ -2218,19 +2209,19 @@ namespace WSSConnector {
 					leafName = leafName.Substring(leafName.IndexOf("#") + 1);
 				}
 
-				string retSite = m_Site;
-				int retPos = retSite.IndexOf("//");
-				if (retPos > 0) {
-					retPos = retSite.IndexOf("/",retPos + 2);
-					if (retPos > 0) {
-						retSite = retSite.Substring(0, retPos);
+				string serverUrl = m_Site;
+				int pathStart = serverUrl.IndexOf("//");
+				if (pathStart > 0) {
+					pathStart = serverUrl.IndexOf("/",pathStart + 2);
+					if (pathStart > 0) {
+						serverUrl = serverUrl.Substring(0, pathStart);
 					}
 				}
 
 
 				WebClient downloadMng = new WebClient();
 				downloadMng.Credentials = m_UserCredential;
-				downloadMng.DownloadFile(retSite + "/" + leafName, ToFileName);
+				downloadMng.DownloadFile(serverUrl + "/" + leafName, ToFileName);
 			}
 			catch( System.Exception e ) {
 				SetErrorMessage("Error Message: " + e.Message);
@@ -2322,9 +2313,8 @@ namespace WSSConnector {
 
 				bool bIsLatest = false;
 				for (int i=0; i< listOfVBlocks.Count; i++) {
-					int listOfChildBlocksN = i;
-					if (listOfVBlocks[listOfChildBlocksN].Name.CompareTo("result") == 0) {	// block per version
-						XmlNode currNode = listOfVBlocks[listOfChildBlocksN];
+					if (listOfVBlocks[i].Name.CompareTo("result") == 0) {	// block per version
+						XmlNode currNode = listOfVBlocks[i];
 						string sCreatedBy = currNode.Attributes["createdBy"].Value;
 						string sComments = currNode.Attributes["comments"].Value;
 						string sCreated = currNode.Attributes["created"].Value;
@@ -2382,9 +2372,9 @@ namespace WSSConnector {
 			XmlElement ViewFields = xmlDoc.CreateElement("ViewFields");
 			XmlElement QueryOptions = xmlDoc.CreateElement("QueryOptions");
 
-			string aviewFields="";
+			string viewName="";
 			string rowLimit="";
-			XmlNode rightPnode = null;
+			XmlNode dataNode = null;
 			if (IsSPV3WikiPage()) {
 				string tmpString = "<Where><Eq> <FieldRef Name=\"ID\"/> <Value Type=\"Counter\"><<currentID>></Value> </Eq></Where>";
 				tmpString = tmpString.Replace("<<currentID>>", this.m_CurrentItemID);
@@ -2393,19 +2383,19 @@ namespace WSSConnector {
 				Query.InnerXml = tmpString;
 				ViewFields.InnerXml = "";
 				QueryOptions.InnerXml = "";
-				aviewFields = "";
+				viewName = "";
 				rowLimit = "100000";
-				XmlNode returnNode = ecKGetListItems(this.m_CurrentListID, aviewFields, Query, ViewFields, rowLimit, QueryOptions, "");
+				XmlNode returnNode = ecKGetListItems(this.m_CurrentListID, viewName, Query, ViewFields, rowLimit, QueryOptions, "");
 
 				foreach (XmlNode currNode in returnNode) {
 					if (currNode.NodeType != XmlNodeType.Whitespace) {
-						rightPnode = currNode;
-						if (rightPnode != null) {	// found what we want
+						dataNode = currNode;
+						if (dataNode != null) {	// found what we want
 							break;
 						}
 					}
 				}
-				if (rightPnode == null) {	// could not find [ID] in spcified list, return
+				if (dataNode == null) {	// could not find [ID] in spcified list, return
 					return null;
 				}
 				int i = -1;
@@ -2413,12 +2403,12 @@ namespace WSSConnector {
 				exportRSNode = null;
 
 				try {
-					int returnNodeLength =  rightPnode.ChildNodes.Count;
+					int returnNodeLength =  dataNode.ChildNodes.Count;
 					i+=1;
 					if ( i < returnNodeLength) {
-						if (rightPnode.HasChildNodes) {
+						if (dataNode.HasChildNodes) {
 							while (i < returnNodeLength) {
-								exportRSNode = rightPnode.ChildNodes[i];
+								exportRSNode = dataNode.ChildNodes[i];
 								if (exportRSNode.NodeType != XmlNodeType.Whitespace) {
 									break;
 								}
@@ -2439,13 +2429,13 @@ namespace WSSConnector {
 								if (reversedColumn == "") {
 									continue;
 								}
-								ISPListField tmpListFild = availFieldCollection.GetItem(reversedColumn);
-								if (tmpListFild.DataType == "Lookup") {
+								ISPListField listField = availFieldCollection.GetItem(reversedColumn);
+								if (listField.DataType == "Lookup") {
 									int nSemiColon = exportRSNode.Attributes[j].Value.IndexOf(";");
 									string lookupValue = this.GetLookupValue(reversedColumn, exportRSNode.Attributes[j].Value.Substring(0,nSemiColon));
 									availFieldCollection.SetItem(reversedColumn, lookupValue);
 								}
-								else if (tmpListFild.IsCalculated || tmpListFild.DataType == "Number") {
+								else if (listField.IsCalculated || listField.DataType == "Number") {
 									string retValue = "";
 									int nPoundSemiColon = exportRSNode.Attributes[j].Value.IndexOf ( ";#" );
 									if (nPoundSemiColon > 0) {
@@ -2489,31 +2479,31 @@ namespace WSSConnector {
 			
 			// the folder the document went to, category folders included
 			QueryOptions.InnerXml = FOLDER_TEMPLATE.Replace("<<subFoldername>>", m_CurrentFileName.Substring(0, m_CurrentFileName.LastIndexOf('/')).Replace("/", "\\"));
-			aviewFields = "";
+			viewName = "";
 			rowLimit = "100000";
-			XmlNode tmpNode = ecKGetListItems(m_CurrentListID, aviewFields, Query, ViewFields, rowLimit, QueryOptions, "");
+			XmlNode listItemsNode = ecKGetListItems(m_CurrentListID, viewName, Query, ViewFields, rowLimit, QueryOptions, "");
 
-			foreach (XmlNode currNode in tmpNode) {
+			foreach (XmlNode currNode in listItemsNode) {
 				if (currNode.NodeType != XmlNodeType.Whitespace) {
-					rightPnode = currNode;
-					if (rightPnode != null) {	// found what we want
+					dataNode = currNode;
+					if (dataNode != null) {	// found what we want
 						break;
 					}
 				}
 			}
-			if (rightPnode == null) {	// could not find the file in question, return
+			if (dataNode == null) {	// could not find the file in question, return
 				return null;
 			}
 			int i = -1;
 			exportRSNode = null;
 		
 			try {
-				m_Max = rightPnode.ChildNodes.Count;
+				m_Max = dataNode.ChildNodes.Count;
 				i+=1;
 				if ( i < m_Max) {
-					if (rightPnode.HasChildNodes) {
+					if (dataNode.HasChildNodes) {
 						while (i < m_Max) {
-							exportRSNode = rightPnode.ChildNodes[i];
+							exportRSNode = dataNode.ChildNodes[i];
 							if (exportRSNode.NodeType != XmlNodeType.Whitespace) {
 								break;
 							}
@@ -2536,8 +2526,8 @@ namespace WSSConnector {
 							if (reversedColumn == "" || xmlColumn == "Created" || xmlColumn == "Modified") {
 								continue;	// skip this, it doesn't have a display name
 							}
-							ISPListField tmpListFild = listFC.GetItem(reversedColumn);
-							if (tmpListFild.DataType == "User") {
+							ISPListField listField = listFC.GetItem(reversedColumn);
+							if (listField.DataType == "User") {
 								int nSemiColon = exportRSNode.Attributes[j].Value.IndexOf(";");
 								string userName = this.GetUserNameFromCollection(exportRSNode.Attributes[j].Value.Substring(0,nSemiColon));
 								listFC.SetItem(reversedColumn, userName);
@@ -2549,7 +2539,7 @@ namespace WSSConnector {
 								string dateTimeString = exportRSNode.Attributes[j].Value.Substring(nPoundString + 1);
 								listFC.SetItem(reversedColumn, dateTimeString);
 							}
-							else if (tmpListFild.DataType == "Lookup" && !tmpListFild.FromBaseType && !tmpListFild.ReadOnly) {
+							else if (listField.DataType == "Lookup" && !listField.FromBaseType && !listField.ReadOnly) {
 								int nSemiColon = exportRSNode.Attributes[j].Value.IndexOf(";");
 								string fValue = this.GetLookupValue(reversedColumn, exportRSNode.Attributes[j].Value.Substring(0,nSemiColon));
 								listFC.SetItem(reversedColumn, fValue);
@@ -2576,7 +2566,7 @@ namespace WSSConnector {
 				return null;
 			}
 			m_CurrentFileName="";
-			return (XmlNode) exportRSNode;
+			return exportRSNode;
 			}
 		}
 
@@ -2648,32 +2638,32 @@ namespace WSSConnector {
 			if (-1 == indexStart)
 				return null;
 			int subStart = indexStart + "major ver".Length+1;
-			int subLength = response.IndexOf("<", indexStart);
-			sb.Append(response.Substring(subStart, subLength - subStart).Trim());
+			int subEnd = response.IndexOf("<", indexStart);
+			sb.Append(response.Substring(subStart, subEnd - subStart).Trim());
 			sb.Append(".");
 
 			indexStart = response.IndexOf("minor ver", indexStart);
 			if (-1 == indexStart)
 				return null;
 			subStart = indexStart + "minor ver".Length+1;
-			subLength = response.IndexOf("<", indexStart);
-			sb.Append(response.Substring(subStart, subLength - subStart).Trim());
+			subEnd = response.IndexOf("<", indexStart);
+			sb.Append(response.Substring(subStart, subEnd - subStart).Trim());
 			sb.Append(".");
 			
 			indexStart = response.IndexOf("phase ver", indexStart);
 			if (-1 == indexStart)
 				return null;
 			subStart = indexStart + "phase ver".Length+1;
-			subLength = response.IndexOf("<", indexStart);
-			sb.Append(response.Substring(subStart, subLength - subStart).Trim());
+			subEnd = response.IndexOf("<", indexStart);
+			sb.Append(response.Substring(subStart, subEnd - subStart).Trim());
 			sb.Append(".");
 			
 			indexStart = response.IndexOf("ver incr", indexStart);
 			if (-1 == indexStart)
 				return null;
 			subStart = indexStart + "ver incr".Length+1;
-			subLength = response.IndexOf("<", indexStart);
-			sb.Append(response.Substring(subStart, subLength - subStart).Trim());
+			subEnd = response.IndexOf("<", indexStart);
+			sb.Append(response.Substring(subStart, subEnd - subStart).Trim());
 
 			return sb.ToString();
 		}
@@ -2717,8 +2707,7 @@ namespace WSSConnector {
 			sb.Append("meta_info=[");
 			sb.Append("vti_modifiedby;" + meta_text_str + "|");
 			sb.Append(EncodeStringForFPRequest(editorName));
-			DateTime dtUTCModified = dtModified;
-			string formattedModified = dtUTCModified.ToString(meta_format_str, format);
+			string formattedModified = dtModified.ToString(meta_format_str, format);
 			sb.Append(";");
 			sb.Append("vti_timelastmodified;" + meta_date_str + "|");
 			sb.Append(formattedModified);
@@ -2726,15 +2715,14 @@ namespace WSSConnector {
 			sb.Append(";");
 			sb.Append("vti_author;" + meta_text_str + "|");
 			sb.Append(utf8AuthorName);
-			DateTime dtUTCCreated = dtCreated;
-			string formattedCreated = dtUTCCreated.ToString(meta_format_str, format);			
+			string formattedCreated = dtCreated.ToString(meta_format_str, format);			
 			sb.Append(";");
 			sb.Append("vti_timecreated;" + meta_date_str + "|");
 			sb.Append(formattedCreated);
 
 			// concat the other fields
-			string str1 = "";
-			string str2 = "";
+			string propertyName = "";
+			string propertyValue = "";
 			string field_type = "";
 
 			XmlDocument xmlParam = new XmlDocument();
@@ -2742,9 +2730,9 @@ namespace WSSConnector {
 			lNode.InnerXml = xmlParameter;
 			foreach (XmlNode childNode in lNode) {
 
-				str1 = HttpUtility.HtmlDecode(childNode.Attributes[ECK_DOCLIB_NAME].Value.ToString());
+				propertyName = HttpUtility.HtmlDecode(childNode.Attributes[ECK_DOCLIB_NAME].Value.ToString());
 				field_type = childNode.Attributes["Type"].Value.ToString();
-				str2 = childNode.InnerXml;
+				propertyValue = childNode.InnerXml;
 
 				switch (field_type) {
 					case "number":
@@ -2760,25 +2748,25 @@ namespace WSSConnector {
 						field_type = "SW";
 						break;
 				}
-				if (field_type == "TW" && str2 != "") {
+				if (field_type == "TW" && propertyValue != "") {
 					DateTime dtTemp = DateTime.Now; // converted date
 					try {
-						dtTemp =  Convert.ToDateTime(str2).ToUniversalTime();
-						str2 = dtTemp.ToString(meta_format_str, format);
+						dtTemp =  Convert.ToDateTime(propertyValue).ToUniversalTime();
+						propertyValue = dtTemp.ToString(meta_format_str, format);
 					}
 					catch {
-						dtTemp =  Convert.ToDateTime(str2);
+						dtTemp =  Convert.ToDateTime(propertyValue);
 					}
 				}
 				else if (field_type == "SW") {
-					str2 = HttpUtility.HtmlDecode(str2);
+					propertyValue = HttpUtility.HtmlDecode(propertyValue);
 				}
 				sb.Append(";");
-				if (str1.CompareTo("Title")==0) {
+				if (propertyName.CompareTo("Title")==0) {
 					DSOFile.OleDocumentPropertiesClass tmpOleClass = new OleDocumentPropertiesClass();
 					try {
 						tmpOleClass.Open(sourceFileName, false, DSOFile.dsoFileOpenOptions.dsoOptionOpenReadOnlyIfNoWriteAccess);
-						((DSOFile.SummaryProperties) tmpOleClass.SummaryProperties).Title = str2;
+						((DSOFile.SummaryProperties) tmpOleClass.SummaryProperties).Title = propertyValue;
 					} 
 					catch {	// swollow up all exceptions from DSO Open
 					}
@@ -2793,10 +2781,10 @@ namespace WSSConnector {
 					sb.Append("vti_title;");
 				}
 				else {
-					sb.Append(EncodeStringForFPRequest(str1) + ";");
+					sb.Append(EncodeStringForFPRequest(propertyName) + ";");
 				}
 				sb.Append(field_type + "|");
-				sb.Append(EncodeStringForFPRequest(str2));
+				sb.Append(EncodeStringForFPRequest(propertyValue));
 			}
 
 			sb.Append("]]\n");
@@ -2871,7 +2859,7 @@ namespace WSSConnector {
 			byte[] metaDataBytes = System.Text.Encoding.ASCII.GetBytes(sb.ToString());
 			memStream.Write(metaDataBytes, 0, metaDataBytes.Length);
 
-			long fileLength = metaDataBytes.Length; // Actually, it is the request length
+			long requestLength = metaDataBytes.Length;
 
 			// Get the meta data for this document and write it to the mem-stream
 			string strData;
@@ -2882,27 +2870,27 @@ namespace WSSConnector {
 			
 				metaDataBytes = System.Text.Encoding.ASCII.GetBytes(strData); 
 				memStream.Write(metaDataBytes, 0, metaDataBytes.Length);
-				fileLength += metaDataBytes.Length; 
+				requestLength += metaDataBytes.Length; 
 	
 				// Open the file to be uploaded
 				FS = new FileStream(sourceFileName,FileMode.Open, FileAccess.Read);
 				// Read the file into a byte array
-				BinaryReader b = new BinaryReader(FS);
-				int nTemp = (int) FS.Length;
+				BinaryReader binReader = new BinaryReader(FS);
+				int nFileSize = (int) FS.Length;
 			
-				byte[] binData = new byte[nTemp];
-				b.Read(binData,0,nTemp);
+				byte[] binData = new byte[nFileSize];
+				binReader.Read(binData,0,nFileSize);
 				FS.Close();
-				b.Close();			
+				binReader.Close();			
 			
 				// Write the file to be uploaded
-				memStream.Write(binData,0,nTemp);
-				fileLength += binData.Length; 
+				memStream.Write(binData,0,nFileSize);
+				requestLength += binData.Length; 
 			
 				// Write the boundary token to the stream
 				metaDataBytes = System.Text.Encoding.ASCII.GetBytes("\n");
 				memStream.Write(metaDataBytes, 0, metaDataBytes.Length);
-				fileLength += metaDataBytes.Length; 
+				requestLength += metaDataBytes.Length; 
 			} catch (IOException IOExc ){
 				SetErrorMessage("Error: The enumeration of the versions failed. Detail: " + IOExc.Message);
 				Console.WriteLine (m_ErrorMessage);
@@ -2913,9 +2901,9 @@ namespace WSSConnector {
 			strData = "\n\r\n" + mimeInterToken + "--";
 			metaDataBytes = System.Text.Encoding.ASCII.GetBytes(strData);
 			memStream.Write(metaDataBytes, 0, metaDataBytes.Length);
-			fileLength += metaDataBytes.Length;
+			requestLength += metaDataBytes.Length;
 			
-			WReqFP.ContentLength = fileLength; 
+			WReqFP.ContentLength = requestLength; 
 
 			// Write the memory-stream to the network stream
 			Stream stRequest = null;
@@ -3108,7 +3096,7 @@ namespace WSSConnector {
 				strLinkValue = strTargetValue;
 				int nPosition = strLinkValue.IndexOf(ECK_DOC_LINK_VALUE_SEPARATOR);
 				if (nPosition > -1) {
-					strLinkValue = strLinkValue.Substring(nPosition+2);
+					strLinkValue = strLinkValue.Substring(nPosition+ECK_DOC_LINK_VALUE_SEPARATOR.Length);
 					strUNID = strTargetValue.Substring(0,strTargetValue.Length- (strLinkValue.Length+ECK_DOC_LINK_VALUE_SEPARATOR.Length));
 					bHasLinkValue = true;
 				}
@@ -3223,7 +3211,7 @@ namespace WSSConnector {
 		System.Xml.XmlNode	QueryDocLibrary(string strUNID)
 		{
 			System.Xml.XmlNode Doc = null;
-			string viewName = m_CurrentListID;
+			string listID = m_CurrentListID;
 			string batchCmd = "<Where><Eq><FieldRef Name=\"UNID\" /><Value Type=\"Text\">" + System.Security.SecurityElement.Escape(strUNID) + 
 				"</Value></Eq></Where>";
 			string strViewFields = "";
@@ -3245,33 +3233,33 @@ namespace WSSConnector {
 			}
 									  
 			System.Xml.XmlNode returnNode = null;
-			System.Xml.XmlNode tmpNode = null;
+			System.Xml.XmlNode rowsNode = null;
 			string rowLimit = "10000";
 			string notesBodyVal = "0";
 			try {
-				returnNode = ecKGetListItems(viewName, null, Query, ViewFields, rowLimit, QueryOptions, "");
+				returnNode = ecKGetListItems(listID, null, Query, ViewFields, rowLimit, QueryOptions, "");
 				foreach (System.Xml.XmlNode currNode in returnNode) {	// row node
 					if (currNode.NodeType != XmlNodeType.Whitespace) {
-						tmpNode = currNode;	//use last node
+						rowsNode = currNode;	//use first node
 						break;
 					}
 				}
-				if (tmpNode != null) {
+				if (rowsNode != null) {
 					System.Xml.XmlNode subNode = null;
-					int nRows = tmpNode.ChildNodes.Count;		
+					int nRows = rowsNode.ChildNodes.Count;		
 					bool IsFirst = true;
-					string element_att = "";
+					string rowUNID = "";
 					for (int i = 0; i < nRows; i++) {
-						subNode = tmpNode.ChildNodes[i];
+						subNode = rowsNode.ChildNodes[i];
 						if (subNode != null) {
 							if (subNode.Attributes == null || (subNode.NodeType == XmlNodeType.Whitespace)) {
 								continue;
 							}
-							element_att = subNode.Attributes["ows_UNID"].Value.ToString();
+							rowUNID = subNode.Attributes["ows_UNID"].Value.ToString();
 							notesBodyVal = subNode.Attributes["ows_NotesBody"].Value.ToString();
 
 							// include link only if NotesBody field is "1"
-							if (element_att == strUNID && notesBodyVal =="1") {
+							if (rowUNID == strUNID && notesBodyVal =="1") {
 								if (IsFirst) {
 									Doc = subNode.CloneNode(true);
 									IsFirst = false;
@@ -3339,9 +3327,9 @@ namespace WSSConnector {
 		/// </summary>
 		/// <returns></returns>
 		private bool IsSPV3WikiPage() {
-			bool siteVersion = (m_SiteVersion == SPSiteVersion.V3);
-			bool wssObjectType = (m_wssObject.wssType == WSSBaseType.WikiPageLibrary);
-			if (!(siteVersion && wssObjectType)) {
+			bool isV3Site = (m_SiteVersion == SPSiteVersion.V3);
+			bool isWikiPageLibrary = (m_wssObject.wssType == WSSBaseType.WikiPageLibrary);
+			if (!(isV3Site && isWikiPageLibrary)) {
 				return false;
 			}
 			return true;
@@ -3399,21 +3387,21 @@ namespace WSSConnector {
 				if (reversedColumn == "") {
 					continue;
 				}
-				ISPListField tmpListFild = m_ListFieldCollection.GetItem(reversedColumn);
-				if (tmpListFild.DataType == "Lookup" && !tmpListFild.FromBaseType && !tmpListFild.ReadOnly) {
+				ISPListField listField = m_ListFieldCollection.GetItem(reversedColumn);
+				if (listField.DataType == "Lookup" && !listField.FromBaseType && !listField.ReadOnly) {
 					int nSemiColon = currentItemValues[i].IndexOf(";");
 					string tmpFValue = this.GetLookupValue(reversedColumn, currentItemValues[i].Substring(0,nSemiColon));
 					currentItemValues[i] = tmpFValue;
 				}
 				else {
-					if (tmpListFild.DataType == "User") {
+					if (listField.DataType == "User") {
 						string tmpFValue = currentItemValues[i];
 						int nPoundSign = currentItemValues[i].IndexOf("#");
 						if (nPoundSign > 0)
 							tmpFValue = currentItemValues[i].Substring(nPoundSign +1);
 						currentItemValues[i] = tmpFValue;
 					}
-					else if (tmpListFild.DataType == "Calculated" || tmpListFild.IsCalculated) {
+					else if (listField.DataType == "Calculated" || listField.IsCalculated) {
 						string retValue = currentItemValues[i];
 						int nPoundSemiColon = currentItemValues[i].IndexOf ( ";#" );
 						if (nPoundSemiColon > 0) {
@@ -3421,7 +3409,7 @@ namespace WSSConnector {
 						}
 						currentItemValues[i] = retValue;
 					}
-					else if (tmpListFild.DataType=="MultiChoice") {
+					else if (listField.DataType=="MultiChoice") {
 						string retValue = currentItemValues[i];
 						int nSemiColon = retValue.IndexOf(";#");
 						if (nSemiColon > -1) {
@@ -3562,7 +3550,7 @@ namespace WSSConnector {
 		public bool CreateFolder(string strFolderPath) {
 			bool bRetValue=true;
 			string folderPath = "";
-			string strFolderName = "";
+			string strCreateResult = "";
 			string strReturnNode = "<Result/>";
 			string strReturnError = "<Error ID=\"13\"";
 			
@@ -3590,11 +3578,11 @@ namespace WSSConnector {
 					}
 					try {
 						if (folderPath != "") {
-							strFolderName = DwsWebSvc.CreateFolder(webPath + folderPath);
+							strCreateResult = DwsWebSvc.CreateFolder(webPath + folderPath);
 							m_FolderPath = webPath + folderPath;
-							if ((strFolderName.CompareTo(strReturnNode) != 0) &&
-								(strFolderName.StartsWith(strReturnError) == false)) {
-								throw new Exception(strFolderName);
+							if ((strCreateResult.CompareTo(strReturnNode) != 0) &&
+								(strCreateResult.StartsWith(strReturnError) == false)) {
+								throw new Exception(strCreateResult);
 							}
 						}
 					}
@@ -3726,8 +3714,8 @@ namespace WSSConnector {
 		private const string ECK_DOC_LINK_VALUE_SEPARATOR = "::";	// value delimiter
 
 		private const string FIELD_FOLDERPATH = "FOLDERPATH";
-		private const char BACKWARD_SLASH = '/';
-		private const char FORWARD_SLASH = '\\';
+		private const char SLASH = '/';
+		private const char BACKSLASH = '\\';
 		private const char REPLACEMENT_CHAR = '_';
 		private const string EMPTY_FOLDER_DEFAULT_CAPTION = ("(Not Categorized)"); // per spec
 
