@@ -961,8 +961,7 @@ namespace WSSConnector
 
 				xmlNodeNewFields.InnerXml = xmlNewFields;
 
-				// Only the new-fields node is sent. The update and delete field arguments are
-				// null.
+				// Only the new-fields node is sent; the update and delete field arguments are null.
 				this.m_ListService.UpdateList(m_CurrentListID, xmlNodeMetaData, xmlNodeNewFields, null, null, attr.Value);
 
 			}
